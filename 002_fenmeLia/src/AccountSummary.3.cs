@@ -11,7 +11,6 @@ using fenmeLia.Api;
 using fenmeLia.Forms;
 using fenmeLia.Models;
 using fenmeLia.Process;
-using fenmeLia.Resources;
 using NAF.Plugin.UI;
 using NetOpenX50;
 using Newtonsoft.Json;

@@ -10,7 +10,6 @@ namespace fenmeLia
     using System.Linq;
     using System.Windows.Forms;
 
-    using DevExpress.Utils.Menu;
     using DevExpress.XtraGrid;
     using DevExpress.XtraGrid.Columns;
     using DevExpress.XtraGrid.Views.Grid;

@@ -3,10 +3,10 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
 using DevExpress.XtraGrid.Columns;
-using jalriLioBanking.Common.ExternalTables;
-using jalriLioBanking.Common.Models;
-using jalriLioBanking.Common.Models.Enums;
-using jalriLioBanking.Common.Utility;
+using eLogoBanking.Common.ExternalTables;
+using eLogoBanking.Common.Models;
+using eLogoBanking.Common.Models.Enums;
+using eLogoBanking.Common.Utility;
 using fenmeLia.Models;
 using fenmeLia.Process;
 using NAF.Plugin.UI;
@@ -39,20 +39,20 @@ namespace fenmeLia
 
         private void SaveTransactionsScreenSettings()
         {
-            var dbComboIndex = _ehoSettingsModels.Where(w => w.SettingKey == "TransactionAsGroupComboIndex")
+            var dbComboIndex = _sydevioSettingsModels.Where(w => w.SettingKey == "TransactionAsGroupComboIndex")
                 .FirstOrDefault();
 
             // The setting is written only when it is absent or differs from the current grouping
             // choice.
             if (dbComboIndex == null || dbComboIndex.SettingValue != comboAsGrouping.SelectedIndex.ToString())
             {
-                var model = new EhoSettingsModel
+                var model = new SydevioSettingsModel
                 {
                     SettingKey = "TransactionAsGroupComboIndex",
                     SettingValue = comboAsGrouping.SelectedIndex.ToString()
                 };
 
-                ProcessHelper.EhoSettingsTable.InsertUpdate(model);
+                ProcessHelper.SydevioSettingsTable.InsertUpdate(model);
             }
         }
 

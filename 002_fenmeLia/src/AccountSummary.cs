@@ -31,6 +31,8 @@ namespace fenmeLia
 		private FirmSettings _firmSettings;
 		private List<SydevioSettingsModel> _sydevioSettingsModels;
 		private readonly Log _log;
+		private int count;
+		private bool IsHeaderClicked;
 
 		public GridControl grdAccountSummary;
 		private GridView gridView;
