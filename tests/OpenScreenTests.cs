@@ -29,6 +29,10 @@ namespace Tests
                 Assert.Contains("ErpCustomerCode", unknown.MissingField);
                 Assert.DoesNotContain(screen.Rows.IndexOf(unknown), screen.Grid.GetSelectedRows());
 
+                Assert.True(screen.Grid.Columns["CurrencyRate"].Visible);
+                var usd = rows.Single(r => r.Currency == "USD");
+                Assert.Equal("120.02.001", usd.ErpCustomerCode);
+                Assert.True(usd.CurrencyRate > 30);
                 Assert.True(screen.Get<DevExpress.XtraEditors.SimpleButton>("saveButton").Enabled);
             }
         }

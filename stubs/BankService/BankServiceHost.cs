@@ -132,7 +132,7 @@ namespace BankService
                         row.Description,
                         row.TransactionType,
                         TransactionVoucherType = VoucherTypes[row.TransactionType],
-                        CurrencyCode = account.Currency,
+                        CurrencyCode = row.CurrencyCode ?? account.Currency,
                         row.Amount,
                         NetBalance = balance,
                         DocumetNumber = row.Id,
@@ -268,6 +268,8 @@ namespace BankService
         /// <summary>Positive for money in (Alacak), negative for money out (Borc).</summary>
         public double Amount { get; set; }
         public string ChequePnoteNumber { get; set; }
+        /// <summary>The transaction's currency when it isn't the account's.</summary>
+        public string CurrencyCode { get; set; }
         public string OppositeIban { get; set; }
         public string OppositeAccountNumber { get; set; }
         public string OppositeBankCode { get; set; }
