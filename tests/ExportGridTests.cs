@@ -74,11 +74,13 @@ namespace Tests
             }
         }
 
-        /// <summary>Types the file name into the (managed) save dialog and presses its Save button.</summary>
+        /// <summary>Types the file name into Mono's managed save dialog and presses its Save button (posted, so that a
+        /// prompt it raises can be answered too).</summary>
         private static Func<Form, bool> SaveAs(string file) => form =>
         {
             form.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-            form.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+            var save = form.Controls.OfType<Button>().Single(b => b.Text == "Save");
+            form.BeginInvoke((Action)save.PerformClick);
             return true;
         };
 
