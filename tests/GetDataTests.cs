@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.DXErrorProvider;
@@ -37,7 +38,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GetDataFetchesNothingWithoutBothDatesOverSixMonthsForAnAccountNoErpCardHoldsOrWithTheServiceDown()
+        public void GetDataNeedsBothDatesAtMost180DaysAnErpCardAndTheService()
         {
             using (var screen = new Screen().Open())
             {
@@ -68,7 +69,7 @@ namespace Tests
                 Assert.Contains(screen.Messages, m => m.Contains("Hesap Numarası tanımı ERP banka hesapları arasında bulunamamıştır"));
                 Assert.Same(before, screen.Rows);
 
-                ((BankService.BankServiceHost)typeof(Screen).GetField("_service", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(screen)).Stop();
+                ((BankService.BankServiceHost)typeof(Screen).GetField("_service", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen)).Stop();
                 screen.Get<ComboBox>("accountSelectorComboBox").SelectedIndex = 0;
                 GetData(screen, 30, 0);
                 Assert.Contains(screen.Messages, m => m.StartsWith("İşleminizi gerçekleştiremiyoruz"));

@@ -22,11 +22,7 @@ namespace Tests
             return handles;
         }
 
-        private static void AssertOffered(Screen screen, bool nonTransferable, bool transferable)
-        {
-            Assert.Equal(nonTransferable, screen.Get<ToolStripMenuItem>("setTransactionNonTransferableMenuItem").Enabled);
-            Assert.Equal(transferable, screen.Get<ToolStripMenuItem>("setTransactionTransferableMenuItem").Enabled);
-        }
+        private static string Offered(Screen screen) => $"{screen.Get<ToolStripMenuItem>("setTransactionNonTransferableMenuItem").Enabled} {screen.Get<ToolStripMenuItem>("setTransactionTransferableMenuItem").Enabled}";
 
         [Fact]
         public void MarkingRowsNonTransferableAndBackChangesOnlyUnpostedRows()
@@ -38,9 +34,9 @@ namespace Tests
                 Assert.Equal("Seçilen 2 adet kaydın durumu güncellenmiştir", screen.Messages.Last());
 
                 Mark(screen, null, "1001-21", "1001-10");
-                AssertOffered(screen, false, true);
+                Assert.Equal("False True", Offered(screen));
                 Mark(screen, null, "1001-21", "1001-24");
-                AssertOffered(screen, true, true);
+                Assert.Equal("True True", Offered(screen));
 
                 Mark(screen, "setTransactionTransferableMenuItem", "1001-21", "1001-10");
                 Assert.Equal(DataStatus.Registrable.GetDescription(), screen.Rows[h[0]].Status);
