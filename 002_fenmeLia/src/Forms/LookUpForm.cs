@@ -22,7 +22,7 @@ namespace fenmeLia.Forms
         private readonly TextBox txtFilter = new TextBox { Dock = DockStyle.Top };
         private readonly ListView lstItems = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false };
 
-        public string SelectedCode { get; private set; }
+        public string SelectedCode => lstItems.SelectedItems.Count == 0 ? null : lstItems.SelectedItems[0].Text;
 
         public LookUpForm(string caption, List<LookUpItem> items)
         {
@@ -61,10 +61,8 @@ namespace fenmeLia.Forms
 
         private void Pick()
         {
-            if (lstItems.SelectedItems.Count == 0)
-                return;
-            SelectedCode = lstItems.SelectedItems[0].Text;
-            DialogResult = DialogResult.OK;
+            if (lstItems.SelectedItems.Count > 0)
+                DialogResult = DialogResult.OK;
         }
     }
 }
