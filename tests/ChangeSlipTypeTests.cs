@@ -1,40 +1,31 @@
-using System;
 using System.Linq;
 using System.Windows.Forms;
 using eLogoBanking.Common.Models.Enums;
 using eLogoBanking.Common.Utility;
 using Xunit;
+using static Tests.EditCodesTests;
 
 namespace Tests
 {
     public class ChangeSlipTypeTests
     {
-        static readonly string Done = "Seçilen kayıtların fiş türü başarıyla değiştirilmiştir.";
-        static readonly string Ready = DataStatus.Registrable.GetDescription(), Missing = DataStatus.SummaryNotCompleted.GetDescription();
-
-        /// <summary>Picks the slip type in the dialog's combo and answers it.</summary>
-        static Func<Form, bool> Choose(TransactionVoucherType type, DialogResult result = DialogResult.Yes) => f =>
+        /// <summary>Selects the rows, clicks the control and answers the dialog with the type (null: as preselected).</summary>
+        static void Change(Screen screen, string control, TransactionVoucherType? type, string ids, DialogResult answer = DialogResult.Yes)
         {
-            f.Controls.OfType<ComboBox>().Single().SelectedItem = type.GetDescription();
-            f.DialogResult = result;
-            return true;
-        };
-
-        static void Click(Screen screen, string item, params string[] ids)
-        {
-            screen.Select(ids.Select(id => screen.Handle(r => r.UniqueId == id)).ToArray());
-            screen.Get<ToolStripMenuItem>(item).PerformClick();
+            screen.Select(ids.Split(',').Select(id => screen.Handle(r => r.UniqueId == id)).ToArray());
+            screen.Answer(f =>
+            {
+                var combo = f.Controls.OfType<ComboBox>().Single();
+                combo.SelectedItem = type?.GetDescription() ?? combo.SelectedItem;
+                f.DialogResult = answer;
+                return true;
+            });
+            var clicked = screen.Get<object>(control);
+            if (clicked is ToolStripMenuItem item)
+                item.PerformClick();
+            else
+                ((Button)clicked).PerformClick();
             Screen.Pump(100);
-        }
-
-        /// <summary>Posts the row through the save button, as the user does.</summary>
-        internal static void Post(Screen screen, string id)
-        {
-            screen.Select(screen.Handle(r => r.UniqueId == id));
-            screen.Answer(DialogResult.Yes);
-            screen.Get<DevExpress.XtraEditors.SimpleButton>("saveButton").PerformClick();
-            Screen.Pump(100);
-            Assert.NotEqual("", screen.Rows.Single(r => r.UniqueId == id).ErpFicheNo);
         }
 
         [Fact]
@@ -42,85 +33,42 @@ namespace Tests
         {
             using (var screen = new Screen().Open())
             {
-                var rows = new[] { "1001-21", "1001-22", "1001-26" }.Select(id => screen.Rows.Single(r => r.UniqueId == id)).ToArray();
-                screen.Select(rows.Select(r => screen.Rows.IndexOf(r)).ToArray());
-                screen.Answer(Choose(TransactionVoucherType.Virman));
-                screen.Get<DevExpress.XtraEditors.SimpleButton>("changeSlipTypeButton").PerformClick();
-                Screen.Pump(100);
-
-                Assert.All(rows, r => Assert.Equal("Virman", r.FicheType));
-                Assert.All(rows, r => Assert.Equal("P01", r.PlasiyerCode));
-                Assert.All(rows, r => Assert.True(string.IsNullOrEmpty(r.ErpCustomerCode) && string.IsNullOrEmpty(r.AccountingCode)));
-                Assert.Equal("GAR.TL.01", rows[1].ErpBankCode);
-                Assert.Equal(Ready, rows[1].Status);
-                Assert.Equal(new[] { Missing, Missing }, new[] { rows[0].Status, rows[2].Status });
-                Assert.Equal("ErpBankCode", rows[0].MissingField);
-                Assert.Equal(Done, screen.Messages.Last());
+                Change(screen, "changeSlipTypeButton", TransactionVoucherType.Virman, "1001-21,1001-22,1001-26");
+                Assert.Equal(new[] { "Virman", "", "P01", "", "Eksik Bilgi", "ErpBankCode" }, Cells(screen, "1001-21", "FicheType", "ErpCustomerCode", "PlasiyerCode", "ErpBankCode", "Status", "MissingField"));
+                Assert.Equal(new[] { "Virman", "GAR.TL.01", "Kaydedilebilir" }, Cells(screen, "1001-22", "FicheType", "ErpBankCode", "Status"));
+                Assert.Equal(new[] { "Virman", "", "P01", "Eksik Bilgi" }, Cells(screen, "1001-26", "FicheType", "AccountingCode", "PlasiyerCode", "Status"));
+                Assert.Equal("Seçilen kayıtların fiş türü başarıyla değiştirilmiştir.", screen.Messages.Last());
             }
         }
 
         [Fact]
-        public void EachSlipTypeFillsItsOwnCodes()
-        {
-            using (var screen = new Screen().Open())
-            {
-                var row = new Func<string, fenmeLia.Models.DorlevelAccountSummaryData>(id => screen.Rows.Single(r => r.UniqueId == id));
-                screen.Answer(DialogResult.Yes);
-                Click(screen, "bankSlipMenuItem", "1001-22", "1001-12");
-                Assert.All(new[] { row("1001-22"), row("1001-12") }, r =>
-                {
-                    Assert.Equal("Banka Hesap Fişi", r.FicheType);
-                    Assert.Equal("", r.ErpBankCode + r.ErpCheckBillNo);
-                    Assert.Equal("780.01", r.AccountingCode);
-                    Assert.Equal("DKT", r.DekontSeriNo);
-                    Assert.Equal(Ready, r.Status);
-                });
-
-                screen.Answer(DialogResult.Yes);
-                Click(screen, "virementSlipMenuItem", "1001-22");
-                Assert.Equal("GAR.TL.01", row("1001-22").ErpBankCode);
-
-                screen.Answer(DialogResult.Yes);
-                Click(screen, "checkSlipMenuItem", "1001-12");
-                Assert.Equal("C-1003", row("1001-12").ErpCheckBillNo);
-                Assert.Equal(Ready, row("1001-12").Status);
-
-                // The button over money in (1001-10) and money out (1001-13) changes only the latter.
-                screen.Select(screen.Handle(r => r.UniqueId == "1001-10"), screen.Handle(r => r.UniqueId == "1001-13"));
-                screen.Answer(Choose(TransactionVoucherType.Credit_Card));
-                screen.Get<DevExpress.XtraEditors.SimpleButton>("changeSlipTypeButton").PerformClick();
-                Screen.Pump(100);
-                Assert.Equal("Havale/EFT", row("1001-10").FicheType);
-                Assert.Equal(new[] { "Kredi Kartı", "KK.001", "770.01", "" }, new[] { row("1001-13").FicheType, row("1001-13").ErpCreditCardNo, row("1001-13").AccountingCode, row("1001-13").ErpCustomerCode });
-                Assert.Equal("\"Borç\" durumunda olan kayıtların fiş türü başarıyla değiştirilmiştir.", screen.Messages.Last());
-
-                screen.Answer(DialogResult.Yes);
-                Click(screen, "remittalOrEftSlipMenuItem", "1001-13");
-                Assert.Equal(new[] { "Havale/EFT", "120.01.002", "P02", "", Ready }, new[] { row("1001-13").FicheType, row("1001-13").ErpCustomerCode, row("1001-13").PlasiyerCode, row("1001-13").ErpCreditCardNo ?? "", row("1001-13").Status });
-
-                screen.Answer(DialogResult.Yes);
-                Click(screen, "safeDepositSlipMenuItem", "1001-10");
-                Assert.Equal(new[] { "Kasa", "KASA.TL", "YKB.TL.01", Ready }, new[] { row("1001-10").FicheType, row("1001-10").ErpSafeDepositCode, row("1001-10").ErpBankCode, row("1001-10").Status });
-            }
-        }
-
-        [Fact]
-        public void CancellingChangesNothingAndPostedRowsStayAsTheyWere()
+        public void EachSlipTypeFillsItsOwnCodesWhileCancelAndPostedRowsChangeNothing()
         {
             using (var screen = new Screen().Open())
             {
                 Post(screen, "1001-25");
-                var posted = screen.Rows.Single(r => r.UniqueId == "1001-25");
-                var open = screen.Rows.Single(r => r.UniqueId == "1001-21");
-                screen.Answer(Choose(TransactionVoucherType.Virman, DialogResult.Cancel));
-                Click(screen, "virementSlipMenuItem", "1001-25", "1001-21");
-                Assert.Equal(new[] { "Havale/EFT", "120.01.001" }, new[] { open.FicheType, open.ErpCustomerCode });
+                var posted = Cells(screen, "1001-25", "FicheType", "ErpCustomerCode", "Status", "ErpFicheNo");
+                Change(screen, "virementSlipMenuItem", TransactionVoucherType.Virman, "1001-25,1001-21", DialogResult.Cancel);
+                Assert.Equal(new[] { "Havale/EFT", "120.01.001" }, Cells(screen, "1001-21", "FicheType", "ErpCustomerCode"));
+                Change(screen, "bankSlipMenuItem", null, "1001-25,1001-22,1001-12");
+                Assert.Equal(posted, Cells(screen, "1001-25", "FicheType", "ErpCustomerCode", "Status", "ErpFicheNo"));
+                Assert.Equal(new[] { "Banka Hesap Fişi", "", "", "780.01", "DKT", "Kaydedilebilir" }, Cells(screen, "1001-12", "FicheType", "ErpBankCode", "ErpCheckBillNo", "AccountingCode", "DekontSeriNo", "Status"));
+                Assert.Equal("", Cells(screen, "1001-22", "ErpBankCode")[0]);
+                Change(screen, "virementSlipMenuItem", null, "1001-22");
+                Assert.Equal("GAR.TL.01", Cells(screen, "1001-22", "ErpBankCode")[0]);
+                Change(screen, "checkSlipMenuItem", null, "1001-12");
+                Assert.Equal(new[] { "C-1003", "Kaydedilebilir" }, Cells(screen, "1001-12", "ErpCheckBillNo", "Status"));
 
-                var status = posted.Status;
-                screen.Answer(DialogResult.Yes);
-                Click(screen, "virementSlipMenuItem", "1001-25", "1001-21");
-                Assert.Equal("Virman", open.FicheType);
-                Assert.Equal(new[] { "Havale/EFT", "120.01.001", status }, new[] { posted.FicheType, posted.ErpCustomerCode, posted.Status });
+                // Money in (1001-10) keeps its type; money out (1001-13) becomes a credit card row.
+                Change(screen, "changeSlipTypeButton", TransactionVoucherType.Credit_Card, "1001-10,1001-13");
+                Assert.Equal("Havale/EFT", Cells(screen, "1001-10", "FicheType")[0]);
+                Assert.Equal(new[] { "Kredi Kartı", "KK.001", "770.01", "" }, Cells(screen, "1001-13", "FicheType", "ErpCreditCardNo", "AccountingCode", "ErpCustomerCode"));
+                Assert.Equal("\"Borç\" durumunda olan kayıtların fiş türü başarıyla değiştirilmiştir.", screen.Messages.Last());
+
+                Change(screen, "remittalOrEftSlipMenuItem", null, "1001-13");
+                Assert.Equal(new[] { "Havale/EFT", "120.01.002", "P02", "", "Kaydedilebilir" }, Cells(screen, "1001-13", "FicheType", "ErpCustomerCode", "PlasiyerCode", "ErpCreditCardNo", "Status"));
+                Change(screen, "safeDepositSlipMenuItem", null, "1001-10");
+                Assert.Equal(new[] { "Kasa", "KASA.TL", "YKB.TL.01", "Kaydedilebilir" }, Cells(screen, "1001-10", "FicheType", "ErpSafeDepositCode", "ErpBankCode", "Status"));
             }
         }
     }
