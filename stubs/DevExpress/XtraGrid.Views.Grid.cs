@@ -181,9 +181,11 @@ namespace DevExpress.XtraGrid.Views.Grid
             Grid.Rows[rowHandle].Selected = true;
         }
 
+        /// <summary>Unselects the row; an unselected row is left alone (no repaint), as the painting handler calls this.</summary>
         public void UnselectRow(int rowHandle)
         {
-            Grid.Rows[rowHandle].Selected = false;
+            if (Grid.Rows[rowHandle].Selected)
+                Grid.Rows[rowHandle].Selected = false;
         }
 
         public void ClearSelection()
