@@ -33,11 +33,12 @@ namespace NetOpenX50
         public double KARSIDOVIZTUTAR { get; set; }
     }
 
-    /// <summary>A bank slip's line (TBLDEKOTRA): CM "B" the bank account, "M" an accounting code or credit card.</summary>
+    /// <summary>A bank slip's line (TBLDEKOTRA): CM "B" the bank account, "M" an accounting code (and a credit card row's card).</summary>
     public class BankLine : SlipLine
     {
         public string CM { get; set; }
         public string KOD { get; set; }
+        public string KREDIKARTI { get; set; }
     }
 
     /// <summary>A cheque/bill slip's line (TBLCEKSENTRA): one cheque or bill of TBLCEKSEN, TIP as TCekSenType.</summary>

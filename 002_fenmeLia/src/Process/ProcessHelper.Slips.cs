@@ -19,6 +19,9 @@ namespace fenmeLia.Process
         /// <summary>CheckBillTableType (1 received cheque, 2 given cheque, 3 received bill, 4 given bill) as the ERP's cheque/bill kind.</summary>
         private static readonly TCekSenType[] CheckBillKinds = { TCekSenType.csMCEK, TCekSenType.csMCEK, TCekSenType.csBCEK, TCekSenType.csMSEN, TCekSenType.csBSEN };
 
+        /// <summary>The transaction GetFicheNoByUniqueId was last asked about: GetDekoTra puts its line first.</summary>
+        private static string _lastUniqueId;
+
         #region Posted slips
 
         /// <summary>
@@ -27,6 +30,7 @@ namespace fenmeLia.Process
         /// </summary>
         public static string GetFicheNoByUniqueId(string uniqueId, TransactionVoucherType type, string debitOrCredit)
         {
+            _lastUniqueId = uniqueId;
             using (var connection = OpenErpDb())
                 return connection.QueryFirstOrDefault<string>("SELECT FISNO FROM VWFISSATIR WHERE UNIQUEID = @uniqueId ORDER BY SIRA", new { uniqueId }) ?? "";
         }
@@ -47,20 +51,23 @@ namespace fenmeLia.Process
 FROM TBLBANKALOGTRA WHERE FISNO = @ficheNo ORDER BY SIRA", new { ficheNo }) ?? new BankLogTraDetail();
         }
 
-        /// <summary>The bank slip's lines, the "B" line first; FisNo is the line's document number.</summary>
+        /// <summary>
+        /// The bank slip's lines: the line of the transaction last given to GetFicheNoByUniqueId first (a grouped slip
+        /// holds one per row, and the reader takes the first "M" line's codes), then the "B" line; FisNo is the line's document number.
+        /// </summary>
         public static List<DekoTraDetail> GetDekoTra(string ficheNo)
         {
             using (var connection = OpenErpDb())
                 return connection.Query<DekoTraDetail>(@"SELECT COALESCE(DEKONTNO, '') AS FisNo, CM, KOD AS Kod, PROJE_KODU AS ProjeKodu, PLASIYER_KODU AS PlasiyerKodu,
     MUHREFKODU AS MuhRefKodu, TUTAR, DOVIZTIPI AS DOVTIP, DOVIZTUTAR AS DOVTUT
-FROM TBLDEKOTRA WHERE FISNO = @ficheNo ORDER BY SIRA", new { ficheNo }).ToList();
+FROM TBLDEKOTRA WHERE FISNO = @ficheNo ORDER BY UNIQUEID = @uniqueId AND CM = 'M' DESC, SIRA", new { ficheNo, uniqueId = _lastUniqueId }).ToList();
         }
 
-        /// <summary>The credit card code of the transaction's line in the bank slip; "" when none.</summary>
+        /// <summary>The credit card of the transaction's line in the bank slip; "" when none.</summary>
         public static string GetCreditCardAck(string ficheNo, string uniqueId)
         {
             using (var connection = OpenErpDb())
-                return connection.QueryFirstOrDefault<string>("SELECT COALESCE(KOD, '') FROM TBLDEKOTRA WHERE FISNO = @ficheNo AND UNIQUEID = @uniqueId AND CM = 'M' ORDER BY SIRA",
+                return connection.QueryFirstOrDefault<string>("SELECT COALESCE(KREDIKARTI, '') FROM TBLDEKOTRA WHERE FISNO = @ficheNo AND UNIQUEID = @uniqueId AND CM = 'M' ORDER BY SIRA",
                     new { ficheNo, uniqueId }) ?? "";
         }
 
@@ -148,7 +155,7 @@ WHERE l.ISLEMTIPI = 2 AND substr(h.TARIH, 1, 10) = substr(@date, 1, 10) AND abs(
 
         /// <summary>
         /// One bank slip for all rows (one account, one day): the "B" line for the account with the net amount, then an
-        /// "M" line per row with its accounting code, or its credit card for credit card rows.
+        /// "M" line per row with its accounting code (and its card for credit card rows).
         /// </summary>
         public static string BankaBorcAlacakFisiOlustur(List<DorlevelAccountSummaryData> rows)
         {
@@ -161,7 +168,8 @@ WHERE l.ISLEMTIPI = 2 AND substr(h.TARIH, 1, 10) = substr(@date, 1, 10) AND abs(
             {
                 var line = NewLine<BankLine>(row, string.IsNullOrEmpty(row.GeneralExplanation) ? common : row.GeneralExplanation);
                 line.CM = "M";
-                line.KOD = (row.VoucherType == (int)TransactionVoucherType.Credit_Card ? row.ErpCreditCardNo : row.AccountingCode) ?? "";
+                line.KOD = row.AccountingCode ?? "";
+                line.KREDIKARTI = row.VoucherType == (int)TransactionVoucherType.Credit_Card ? row.ErpCreditCardNo ?? "" : "";
                 return line;
             }).ToList();
             var bank = NewLine<BankLine>(first, lines[0].ACIKLAMA);
