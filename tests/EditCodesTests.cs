@@ -19,9 +19,7 @@ namespace Tests
         internal static void Post(Screen screen, string id)
         {
             screen.Select(screen.Handle(r => r.UniqueId == id));
-            screen.Answer(DialogResult.Yes);
-            screen.Get<Button>("saveButton").PerformClick();
-            Screen.Pump(100);
+            screen.Save();
             Assert.NotEqual("", Cells(screen, id, "ErpFicheNo")[0]);
         }
 

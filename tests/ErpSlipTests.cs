@@ -39,8 +39,7 @@ namespace Tests
                 screen.Call("contextMenuStrip1_Opening", null, new CancelEventArgs());
                 Assert.False(inspect.Enabled || change.Enabled);
 
-                screen.Answer(DialogResult.Yes);
-                screen.Get<SimpleButton>("saveButton").PerformClick();
+                screen.Save();
                 screen.Call("contextMenuStrip1_Opening", null, new CancelEventArgs());
                 Assert.True(inspect.Enabled && change.Enabled);
 

@@ -44,9 +44,7 @@ namespace Tests
                 Assert.Equal(2, screen.Messages.Count(m => m.StartsWith("Seçilen 2 adet")));
 
                 Mark(screen, null, "1001-24");
-                screen.Answer(DialogResult.Yes);
-                screen.Get<SimpleButton>("saveButton").PerformClick();
-                Screen.Pump(300);
+                screen.Save();
                 var posted = screen.Rows.Single(r => r.UniqueId == "1001-24");
                 Assert.NotEqual("", posted.ErpFicheNo);
                 var messages = screen.Messages.Count;

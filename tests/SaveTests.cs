@@ -15,16 +15,6 @@ namespace Tests
         private static readonly string Posted = DataStatus.Posted.GetDescription();
         private static readonly string[] OneDaysBankRows = { "1001-14", "1001-15", "1001-16", "1001-17" };
 
-        /// <summary>Clicks Save, confirms it, and gives the later questions these answers.</summary>
-        private static void Save(Screen screen, params DialogResult[] answers)
-        {
-            screen.Answer(DialogResult.Yes);
-            foreach (var answer in answers)
-                screen.Answer(answer);
-            screen.Get<SimpleButton>("saveButton").PerformClick();
-            Screen.Pump(100);
-        }
-
         private static string Codes(DorlevelAccountSummaryData r) => string.Join("|", r.UniqueId, r.ErpFicheNo, r.VoucherType, r.ErpCustomerCode,
             r.VoucherType == 3 || r.VoucherType == 6 ? "" : r.ErpBankCode, r.AccountingCode, r.ErpCreditCardNo, r.ErpCheckBillNo, r.ErpSafeDepositCode,
             r.PlasiyerCode, r.DekontNo, r.GeneralExplanation, r.Currency == "TL" ? null : r.CurrencyRate);
@@ -49,7 +39,7 @@ namespace Tests
                 screen.Grid.SetRowCellValue(screen.Handle(r => r.UniqueId == "1001-15"), "AccountingCode", "642.01");
                 var rows = screen.Rows.Where(r => r.Status == DataStatus.Registrable.GetDescription()).ToList();
                 screen.Select(rows.Select(r => screen.Rows.IndexOf(r)).ToArray());
-                Save(screen);
+                screen.Save();
 
                 Assert.Contains(screen.Messages, m => m.StartsWith("Hesap ekstresi kayıtlarına ait fiş oluşturma süreci tamamlandı"));
                 Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 8 }, rows.Select(r => r.VoucherType).Distinct().OrderBy(t => t));
@@ -72,7 +62,7 @@ namespace Tests
             {
                 // No ERP bank card holds this account: every selected row, grouped or not, gets the message.
                 Assert.Equal(2, screen.Grid.SelectedRowsCount);
-                Save(screen);
+                screen.Save();
                 Assert.All(screen.Rows, r => Assert.StartsWith("Banka Hesap Kodu bulunamadı", r.TransactionResult));
                 Assert.All(screen.Rows, r => Assert.Equal("", r.ErpFicheNo));
                 Assert.Contains(screen.Messages, m => m.StartsWith("Hesap ekstresi kayıtlarına ait fiş oluşturulamadı"));
@@ -82,12 +72,12 @@ namespace Tests
                 var day = OneDaysBankRows.Select(id => screen.Handle(r => r.UniqueId == id)).ToArray();
                 screen.Grid.SetRowCellValue(day[1], "DekontSeriNo", "");
                 screen.Select(day);
-                Save(screen);
+                screen.Save();
                 Assert.All(day, h => Assert.StartsWith("Dekont Seri No bilgisi zorunludur", screen.Rows[h].TransactionResult));
                 Assert.All(day, h => Assert.Equal("", screen.Rows[h].ErpFicheNo));
 
                 screen.Get<ComboBoxEdit>("comboAsGrouping").SelectedIndex = 1;
-                Save(screen);
+                screen.Save();
                 Assert.Equal("", screen.Rows[day[1]].ErpFicheNo);
                 Assert.Equal(3, day.Where(h => screen.Rows[h].Status == Posted).Select(h => screen.Rows[h].ErpFicheNo).Distinct().Count());
 
@@ -95,7 +85,7 @@ namespace Tests
                 Assert.False(screen.Get<SimpleButton>("saveButton").Enabled);
                 screen.Select(screen.Handle(r => r.UniqueId == "1001-26"));
                 screen.Get<ToolStripMenuItem>("setTransactionNonTransferableMenuItem").PerformClick();
-                Save(screen);
+                screen.Save();
                 Assert.Equal("Kaydedilebilir kayıt bulunamadı, işlemleri kontrol ediniz.", screen.Messages.Last());
             }
         }
@@ -115,7 +105,7 @@ namespace Tests
                     UniqueId = "GAR-7", Date = row.Date, Type = row.Type, Amount = row.Amount, Currency = "TL", VoucherType = 2, NetHesCode = "YKB.TL.01", ErpBankCode = "GAR.TL.01",
                 }));
                 screen.Select(handle);
-                Save(screen, DialogResult.No);
+                screen.Save(DialogResult.No);
                 Assert.Contains(screen.Messages, m => m.Contains(" -15.000,00 TL'lik fiş daha önce oluşturulmuştur"));
                 Assert.Equal(nonTransferable + "|", row.Status + "|" + row.ErpFicheNo);
                 Assert.DoesNotContain(screen.Messages, m => m.Contains("fiş oluşturulamadı"));
@@ -128,7 +118,7 @@ namespace Tests
                 screen.Select(handle);
                 screen.Get<ToolStripMenuItem>("setTransactionTransferableMenuItem").PerformClick();
                 screen.Select(handle);
-                Save(screen, DialogResult.Yes);
+                screen.Save(DialogResult.Yes);
                 Assert.Contains(screen.Messages, m => m.Contains("daha önce oluşturulmuştur"));
                 Assert.Equal(Posted, row.Status);
                 Assert.StartsWith("TRF", row.ErpFicheNo);

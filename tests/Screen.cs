@@ -100,6 +100,16 @@ namespace Tests
             Pump(50);
         }
 
+        /// <summary>Clicks Save, confirms it, and gives the later questions these answers.</summary>
+        public void Save(params DialogResult[] answers)
+        {
+            Answer(DialogResult.Yes);
+            foreach (var answer in answers)
+                Answer(answer);
+            Get<DevExpress.XtraEditors.SimpleButton>("saveButton").PerformClick();
+            Pump(300);
+        }
+
         /// <summary>The next dialog is handed to this; it returns true when it has dealt with it.</summary>
         public Screen Answer(Func<Form, bool> handler)
         {

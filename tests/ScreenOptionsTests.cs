@@ -58,9 +58,7 @@ namespace Tests
 
                 var posted = screen.Handle(r => r.UniqueId == "1001-24");
                 screen.Select(posted);
-                screen.Answer(DialogResult.Yes);
-                screen.Get<SimpleButton>("saveButton").PerformClick();
-                Screen.Pump(300);
+                screen.Save();
                 Bitmap picture;
                 var cells = Paint(screen, posted, out picture);
                 Assert.All(cells.Values, c => Assert.True(c.Appearance.ForeColor == Color.Gray && c.Appearance.Font.Italic));
