@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using eLogoBanking.Common.Models;
 using fenmeLia.Api;
@@ -20,7 +19,7 @@ namespace fenmeLia.Process
             }
             catch (Exception)
             {
-                return new FirmSettings { SlipSettings = new List<SlipSettings>(), CurrencySettings = null };
+                return new FirmSettings();
             }
         }
 
