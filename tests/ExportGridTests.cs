@@ -53,6 +53,13 @@ namespace Tests
                     "[INFO] Method çağrıldı.",
                 }, LogLines().Skip(logged));
                 Assert.Empty(screen.Messages);
+
+                // A later export's header shows that export's dates.
+                screen.Get<DateEdit>("dtStart").DateTime = DateTime.Today;
+                screen.Get<SimpleButton>("getDataButton").PerformClick();
+                Screen.PumpUntil(() => !ProcessHelper.LoadingScreen.Visible);
+                screen.Answer(SaveAs(pdf)).Get<SimpleButton>("saveAsPdfButton").PerformClick();
+                Assert.Contains($"Hesap Özeti {DateTime.Today.ToShortDateString()} - {screen.Get<DateEdit>("dtEnd").Text}", string.Join("\n", ViewReceiptTests.PdfPages(pdf)));
             }
         }
 

@@ -75,7 +75,7 @@ namespace Tests
                 var menu = screen.Get<ContextMenuStrip>("contextMenuStrip1");
                 var cell = cells["Description"].Bounds;
                 Assert.True(menu.Visible);
-                Assert.Equal(new Point(cell.Right + screen.Form.Left, cell.Bottom + screen.Form.Top), menu.Bounds.Location);
+                Assert.Equal(screen.Get<DevExpress.XtraGrid.GridControl>("grdAccountSummary").PointToScreen(new Point(cell.Right, cell.Bottom)), menu.Bounds.Location);
                 menu.Close();
 
                 var count = screen.Rows.Count;

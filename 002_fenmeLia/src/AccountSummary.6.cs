@@ -226,9 +226,9 @@ namespace fenmeLia
                 // These grid options stay set after export. That is why each export sets all five
                 // columns explicitly: printable for PDF, hidden for Excel.
                 gridView.OptionsSelection.ShowCheckBoxSelectorInPrintExport = DefaultBoolean.True;
-                // This replaces the dtStart and dtEnd placeholder text in the page header with the
+                // This fills the dtStart and dtEnd placeholders of the designer's page header with the
                 // picker texts.
-                gridView.OptionsPrint.RtfPageHeader = gridView.OptionsPrint.RtfPageHeader.Replace("dtStart", dtStart.Text).Replace("dtEnd", dtEnd.Text);
+                gridView.OptionsPrint.RtfPageHeader = PageHeader.Replace("dtStart", dtStart.Text).Replace("dtEnd", dtEnd.Text);
                 gridView.OptionsPrint.EnableAppearanceOddRow = true;
                 gridView.Columns["ReceiverAccountIban"].OptionsColumn.Printable = DefaultBoolean.True;
                 gridView.Columns["ErpBankCode"].OptionsColumn.Printable = DefaultBoolean.True;
@@ -268,7 +268,7 @@ namespace fenmeLia
                 #region Excel Settings
 
                 gridView.OptionsSelection.ShowCheckBoxSelectorInPrintExport = DefaultBoolean.True;
-                gridView.OptionsPrint.RtfPageHeader = gridView.OptionsPrint.RtfPageHeader.Replace("dtStart", dtStart.Text).Replace("dtEnd", dtEnd.Text);
+                gridView.OptionsPrint.RtfPageHeader = PageHeader.Replace("dtStart", dtStart.Text).Replace("dtEnd", dtEnd.Text);
                 gridView.OptionsPrint.EnableAppearanceOddRow = true;
                 gridView.Columns["ReceiverAccountIban"].OptionsColumn.Printable = DefaultBoolean.False;
                 gridView.Columns["ErpBankCode"].OptionsColumn.Printable = DefaultBoolean.False;
@@ -304,9 +304,9 @@ namespace fenmeLia
                     if (gridCellInfo != null)
                     {
                         Point p = new Point(gridCellInfo.Bounds.Right, gridCellInfo.Bounds.Bottom);
-                        // Cell bounds are relative to the grid, so the point is shifted by the
-                        // form's location before the menu is shown.
-                        p.Offset(Location);
+                        // Cell bounds are relative to the grid, so the point is converted to the
+                        // screen through the grid before the menu is shown.
+                        p = grdAccountSummary.PointToScreen(p);
                         grdAccountSummary.ContextMenuStrip.Show(p);
                     }
                 }

@@ -12,6 +12,9 @@ namespace fenmeLia
 {
     partial class AccountSummary
     {
+        /// <summary>The page header of the exports; each export fills its placeholders with its own dates.</summary>
+        private const string PageHeader = "Hesap Özeti dtStart - dtEnd";
+
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
@@ -215,7 +218,7 @@ namespace fenmeLia
                 colMissingField
             });
             gridView.OptionsSelection.MultiSelect = true;
-            gridView.OptionsPrint.RtfPageHeader = "Hesap Özeti dtStart - dtEnd";
+            gridView.OptionsPrint.RtfPageHeader = PageHeader;
             gridView.CellValueChanged += GridView_CellValueChanged;
             gridView.SelectionChanged += GridView_SelectionChanged;
             gridView.Click += GridView_Click;

@@ -21,7 +21,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     /// </summary>
     public class GridView
     {
-        internal readonly DataGridView Grid = new DataGridView
+        internal readonly DataGridView Grid = new RightClickGrid
         {
             Dock = DockStyle.Fill,
             VirtualMode = true,
@@ -70,7 +70,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             };
             Grid.CellMouseDown += (s, e) =>
             {
-                // A right click focuses the row under the mouse, as the context menu acts on the focused row.
+                // A right click focuses the row under the mouse, as the context menu acts on the focused row;
+                // the selection stays, as the menu's items act on the selected rows.
                 if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && e.ColumnIndex >= 0)
                     FocusCell(e.RowIndex, e.ColumnIndex);
             };
@@ -302,6 +303,25 @@ namespace DevExpress.XtraGrid.Views.Grid
             foreach (var draw in args.Cache.Drawings)
                 draw(e.Graphics);
             e.Handled = true;
+        }
+    }
+
+    /// <summary>
+    /// Mono's grid selects the row under the mouse on any button after raising CellMouseDown; here a right click
+    /// raises only CellMouseDown, so that the selection stays as it was.
+    /// </summary>
+    internal sealed class RightClickGrid : DataGridView
+    {
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right)
+            {
+                base.OnMouseDown(e);
+                return;
+            }
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.Cell && EndEdit())
+                OnCellMouseDown(new DataGridViewCellMouseEventArgs(hit.ColumnIndex, hit.RowIndex, e.X, e.Y, e));
         }
     }
 
