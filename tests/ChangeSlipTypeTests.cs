@@ -71,5 +71,22 @@ namespace Tests
                 Assert.Equal(new[] { "Kasa", "KASA.TL", "YKB.TL.01", "Kaydedilebilir" }, Cells(screen, "1001-10", "FicheType", "ErpSafeDepositCode", "ErpBankCode", "Status"));
             }
         }
+
+        [Fact]
+        public void ARowWhoseCreditCardTypeWasKeptLoadsAfterItIsPostedAsATransfer()
+        {
+            var folder = Screen.NewFolder();
+            using (var screen = new Screen(folder: folder).Open())
+            {
+                // Marking the changed row non-transferable and back stores its credit card type.
+                Change(screen, "creditCardSlipMenuItem", null, "1001-13");
+                screen.Get<ToolStripMenuItem>("setTransactionNonTransferableMenuItem").PerformClick();
+                screen.Get<ToolStripMenuItem>("setTransactionTransferableMenuItem").PerformClick();
+            }
+            using (var screen = new Screen(folder: folder).Open())
+                Post(screen, "1001-13");
+            using (var screen = new Screen(folder: folder).Open())
+                Assert.Equal(new[] { "Kredi Kartı", DataStatus.Posted.GetDescription() }, Cells(screen, "1001-13", "FicheType", "Status"));
+        }
     }
 }

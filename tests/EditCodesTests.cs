@@ -79,6 +79,11 @@ namespace Tests
                 Assert.Equal(new[] { "320.01.001", "", "P02", "TL", "Kaydedilebilir", "True" }, Cells(screen, "1001-10", "ErpCustomerCode", "ErpBankCode", "PlasiyerCode", "OppositeCurr", "Status", "CustomerCodeManual"));
                 Press(screen, "1001-10", "ErpCustomerCode", delete: true);
                 Assert.Equal(new[] { "", "P01", "Eksik Bilgi", "ErpCustomerCode,ErpBankCode" }, Cells(screen, "1001-10", "ErpCustomerCode", "PlasiyerCode", "Status", "MissingField"));
+
+                // Without slip settings for the type there is no default plasiyer to restore.
+                screen.Get<FirmSettings>("_firmSettings").SlipSettings.Clear();
+                Press(screen, "1001-10", "ErpCustomerCode", delete: true);
+                Assert.Equal(new[] { "", "" }, Cells(screen, "1001-10", "ErpCustomerCode", "PlasiyerCode"));
             }
         }
 
@@ -125,6 +130,12 @@ namespace Tests
                 Assert.Equal(new[] { "C-1001;C-1002", "P01", "Kaydedilebilir" }, Cells(screen, "1001-12", "ErpCheckBillNo", "PlasiyerCode", "Status"));
                 Press(screen, "1001-12", "ErpCheckBillNo", delete: true);
                 Assert.Equal(new[] { "", "Eksik Bilgi" }, Cells(screen, "1001-12", "ErpCheckBillNo", "Status"));
+
+                // Fractional amounts whose sum is the amount to the cent match too.
+                Screen.Erp("UPDATE TBLCEKSEN SET TUTAR = CASE NO WHEN 'C-1001' THEN 1000.3 WHEN 'C-1002' THEN 1500.1 ELSE 1499.6 END WHERE TIP = 0");
+                screen.Answer(Tick(listed, "C-1001", "C-1002", "C-1003"));
+                Press(screen, "1001-12", "ErpCheckBillNo");
+                Assert.Equal(new[] { "C-1001;C-1002;C-1003", "Kaydedilebilir" }, Cells(screen, "1001-12", "ErpCheckBillNo", "Status"));
             }
         }
 
@@ -136,7 +147,7 @@ namespace Tests
                 Assert.False(Type(screen, "1001-27", "CurrencyRate", "35"));
                 screen.Get<FirmSettings>("_firmSettings").CurrencySettings.CurrencyGetOption = "ERP";
                 var rate = Cells(screen, "1001-27", "CurrencyRate");
-                foreach (var (text, message) in new[] { ("abc", "Numeric değer giriniz."), ("0", "Değer 0 dan büyük olmalıdır."), ("150", "Değer 100 den küçük olmalıdır.") })
+                foreach (var (text, message) in new[] { ("abc", "Numeric değer giriniz."), ("0", "Değer 0 dan büyük olmalıdır."), ("-5", "Değer 0 dan büyük olmalıdır."), ("150", "Değer 100 den küçük olmalıdır.") })
                 {
                     Assert.True(Type(screen, "1001-27", "CurrencyRate", text));
                     Assert.Equal(message, screen.Messages.Last());

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -34,6 +35,13 @@ namespace Tests
                 GetData(screen, 60, 40);
                 Assert.Equal(new[] { "2002-03", "2002-02", "2002-01" }, screen.Rows.Select(r => r.UniqueId));
                 Assert.All(screen.Rows, r => Assert.Equal("AKB.EUR.01", r.NetHesCode));
+
+                // Days without rows: the context menu still opens, its items off.
+                GetData(screen, 100, 90);
+                Assert.Empty(screen.Rows);
+                screen.Call("contextMenuStrip1_Opening", null, new CancelEventArgs());
+                Assert.DoesNotContain(new[] { "changeSlipTypeMenuItem", "ficInceleToolStripMenuItem", "setTransactionNonTransferableMenuItem", "setAllBankCodeMenuItem" },
+                    item => screen.Get<ToolStripMenuItem>(item).Enabled);
             }
         }
 

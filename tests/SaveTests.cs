@@ -124,5 +124,27 @@ namespace Tests
                 Assert.StartsWith("TRF", row.ErpFicheNo);
             }
         }
+
+        [Fact]
+        public void AVirmanOfADayAndAmountTheErpHoldsOnlyInTheOtherCardsCurrencyAsksFirstToo()
+        {
+            var account = new Screen();
+            using (var screen = account.Open(account.Accounts.FindIndex(a => a.AccountId == "1002")))
+            {
+                var handle = screen.Handle(r => r.UniqueId == "1002-05");
+                var row = screen.Rows[handle];
+                // The same USD transfer, posted twice from the Garanti TL account's statement: in TL on both sides.
+                for (var i = 0; i < 2; i++)
+                    Assert.Equal("", ProcessHelper.HavaleEftVirmanFisiOlustur(new DorlevelAccountSummaryData
+                    {
+                        UniqueId = "GAR-" + i, Date = row.Date, Type = "Credit", Amount = Math.Round(500 * row.CurrencyRate.Value, 2), Currency = "TL", VoucherType = 2,
+                        NetHesCode = "GAR.TL.01", ErpBankCode = "YKB.USD.01",
+                    }));
+                screen.Select(handle);
+                screen.Save(DialogResult.No);
+                Assert.Contains(screen.Messages, m => m.Contains(" -500,00 USD'lik fiş daha önce oluşturulmuştur"));
+                Assert.Equal(DataStatus.NonTransferable.GetDescription() + "|", row.Status + "|" + row.ErpFicheNo);
+            }
+        }
     }
 }

@@ -80,6 +80,17 @@ namespace Tests
             return this;
         }
 
+        /// <summary>Runs a statement on the ERP database of the screen last made.</summary>
+        public static void Erp(string sql)
+        {
+            using (var erp = NetOpenX50.ErpDatabase.Open(AppSettings.Current.ErpDatabaseFile))
+            using (var command = erp.CreateCommand())
+            {
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
+            }
+        }
+
         public List<DorlevelAccountSummaryData> Rows => (List<DorlevelAccountSummaryData>)Get<DevExpress.XtraGrid.GridControl>("grdAccountSummary").DataSource ?? new List<DorlevelAccountSummaryData>();
 
         public DevExpress.XtraGrid.Views.Grid.GridView Grid => Get<DevExpress.XtraGrid.Views.Grid.GridView>("gridView");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -88,12 +87,7 @@ namespace Tests
                 screen.Get<ComboBoxEdit>("comboAsGrouping").SelectedIndex = 1;
             }
 
-            using (var erp = NetOpenX50.ErpDatabase.Open(Path.Combine(folder, "erp.db")))
-            using (var command = erp.CreateCommand())
-            {
-                command.CommandText = "UPDATE TBLMODUL SET ACIK = 0 WHERE MODUL = 'PLASIYER'";
-                command.ExecuteNonQuery();
-            }
+            Screen.Erp("UPDATE TBLMODUL SET ACIK = 0 WHERE MODUL = 'PLASIYER'");
             using (var screen = new Screen(folder: folder).Open())
             {
                 Assert.Equal(1, screen.Get<ComboBoxEdit>("comboAsGrouping").SelectedIndex);

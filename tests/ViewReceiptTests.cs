@@ -35,7 +35,9 @@ namespace Tests
                 Assert.Contains("Sayfa: 1/2", pages[0]);
                 Assert.Contains("Sayfa: 2/2", pages[1]);
                 Assert.Contains("Tutar: 4.000,00 TL", pages[1]);
-                Assert.Empty(screen.Messages);
+                // Mono hands no document to a viewer ("Access denied"): the user is told that it can't be shown.
+                Assert.Equal(new[] { "Dekont görüntüleme sağlanamamaktadır, lütfen sonrasında tekrar deneyiniz." }, screen.Messages);
+                Assert.Contains("[FAILED] Access denied", File.ReadAllText(ProcessHelper.AppSettings.LogFile));
             }
         }
 

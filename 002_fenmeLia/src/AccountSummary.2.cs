@@ -5,6 +5,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using eLogoBanking.Common;
 using eLogoBanking.Common.Models;
 using eLogoBanking.Common.Models.Enums;
+using eLogoBanking.Common.Models.Responses;
 using eLogoBanking.Common.Repository;
 using eLogoBanking.Common.Utility;
 using fenmeLia.Models;
@@ -56,7 +57,7 @@ namespace fenmeLia
             }
 
 
-            foreach (var data in bankAccountTransactionResponse?.Data)
+            foreach (var data in bankAccountTransactionResponse?.Data ?? new List<BankAccountTransaction>())
             {
                 #region Get Matching Datas
                 NetHesModel netHesModel = ProcessHelper.GetMatchedNetHesCodeByIbanOrAccountNo(data.AccountIban, data.AccountNumber, data.AccountCurrency);
@@ -177,7 +178,7 @@ namespace fenmeLia
                             int _OppositeCurrSiraNo = ProcessHelper.GetCurrencyNumberFromDorlevelNumber(oppositeCurrType);
                             oppositeCurrency = Constant.DorlevelCurrencyTypes.First(p => p.Key == _OppositeCurrSiraNo).Value;
 
-                            if (dekoTraDetails.FirstOrDefault()?.DOVTIP != 0)
+                            if ((dekoTraDetails.FirstOrDefault()?.DOVTIP ?? 0) != 0)
                             {
                                 currencyAmount = Math.Round(dekoTraDetails.FirstOrDefault().TUTAR / dekoTraDetails.FirstOrDefault().DOVTUT, 4);
                             }
@@ -228,8 +229,8 @@ namespace fenmeLia
                         oppositeCurrency = data.CurrencyCode == "TRY" ? "TL" : data.CurrencyCode;
 
                         // For foreign currency the rate comes from the first saved cheque line
-                        // only.
-                        if (data.CurrencyCode != "TRY" && data.CurrencyCode != "TL")
+                        // only, when there is one.
+                        if (data.CurrencyCode != "TRY" && data.CurrencyCode != "TL" && billmodels.Count > 0)
                             currencyAmount = Math.Round(billmodels.FirstOrDefault().DEKTUTAR / billmodels.FirstOrDefault().DEKDOVTUT, 4);
                     }
 
@@ -322,11 +323,11 @@ namespace fenmeLia
                             {
                                 // Each cheque counts its local amount when its currency equals the
                                 // account currency, otherwise its foreign amount. The total must
-                                // equal the absolute transaction amount exactly, so cheques of
-                                // 1500 and 2500 match a -4000 transaction, while any rounding
+                                // equal the absolute transaction amount to the cent, so cheques of
+                                // 1500 and 2500 match a -4000 transaction, while any other
                                 // difference drops the whole match.
                                 double totalBillAmount = billmodels.Select(a => (accountCurrency == a.Currency ? a.Amount : a.DovTutar)).Sum();
-                                if (totalBillAmount != Math.Abs(data.Amount))
+                                if (Math.Round(totalBillAmount, 2) != Math.Round(Math.Abs(data.Amount), 2))
                                 {
                                     billmodels = null;
                                 }

@@ -39,9 +39,10 @@ namespace fenmeLia
             var successCount = 0;
             foreach (var accountSummaryItem in accountSummaryItems)
             {
-                // This is reset for every line, so a "No" answer on one line does not hold back
-                // the lines after it.
+                // These are reset for every line, so a "No" answer or an error on one line does
+                // not hold back or mark the lines after it.
                 dialogVirmanNo = false;
+                errorMessage = string.Empty;
                 var isModelValid = BeforeSave(accountSummaryItem);
                 if (string.IsNullOrEmpty(isModelValid))
                 {
@@ -99,11 +100,11 @@ namespace fenmeLia
                                 }
                             }
 
-                            // Each query replaces checkTransferList, so the check below sees only
-                            // the result for the last entry, which is in the line's own currency.
+                            // Each query adds to checkTransferList, so the check below sees the
+                            // transfers found in either currency.
                             foreach (var item in listDorlevelTransferModels)
                             {
-                                checkTransferList = ProcessHelper.DorlevelGetTransferList(item.Date, item.Amount, item.Curr);
+                                checkTransferList.AddRange(ProcessHelper.DorlevelGetTransferList(item.Date, item.Amount, item.Curr));
                             }
 
                             if (checkTransferList != null && checkTransferList.Count > 0)

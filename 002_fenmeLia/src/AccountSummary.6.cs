@@ -31,7 +31,7 @@ namespace fenmeLia
             {
                 DorlevelAccountSummaryData response = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
                 // Enum.Parse throws for a code that is not an EhoBanks member. That ends in the
-                // catch below, which only logs it.
+                // catch below, which logs it and tells the user.
                 EhoBanks bank = (EhoBanks)Enum.Parse(typeof(EhoBanks), response.AccountBankCode);
                 // Only these three banks return receipts as PDF.
                 if (bank != EhoBanks.Yapikredi && bank != EhoBanks.Ziraat && bank != EhoBanks.Anadolu)
@@ -128,8 +128,9 @@ namespace fenmeLia
             }
             catch (Exception ex)
             {
-                // Any failure here, including a bad PDF, is only logged and the user sees nothing.
-                ProcessHelper.Log.Write(ex.Message, LogStatus.INFO);
+                // Any failure here, including a bad PDF, is logged and the user gets the generic text.
+                ProcessHelper.Log.Write(ex.Message, LogStatus.FAILED);
+                InfoMessage.Show("Dekont görüntüleme sağlanamamaktadır, lütfen sonrasında tekrar deneyiniz.");
             }
         }
 
@@ -351,7 +352,7 @@ namespace fenmeLia
                 // they cannot stay selected.
                 gridView.UnselectRow(e.RowHandle);
                 e.Appearance.ForeColor = Color.Gray;
-                e.Appearance.Font = new Font(grdAccountSummary.Font, FontStyle.Italic);
+                e.Appearance.Font = _accountedFont ?? (_accountedFont = new Font(grdAccountSummary.Font, FontStyle.Italic));
             }
             else if (value == EnumHelper.GetDescription(DataStatus.Empty))
             {
@@ -372,7 +373,7 @@ namespace fenmeLia
             else if (value == EnumHelper.GetDescription(DataStatus.AccountedBecauseOfUser))
             {
                 e.Appearance.ForeColor = Color.Gray;
-                e.Appearance.Font = new Font(grdAccountSummary.Font, FontStyle.Italic);
+                e.Appearance.Font = _accountedFont ?? (_accountedFont = new Font(grdAccountSummary.Font, FontStyle.Italic));
             }
         }
 

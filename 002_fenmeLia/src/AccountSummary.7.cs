@@ -31,9 +31,10 @@ namespace fenmeLia
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
 					SlipSettings slipSettings = _firmSettings.SlipSettings.Where((SlipSettings f) => f.TransactionVoucherType == voucherType).FirstOrDefault();
-					// Delete restores the slip's default plasiyer instead of leaving it blank.
+					// Delete restores the slip's default plasiyer instead of leaving it blank; without
+					// slip settings for the type it is left blank.
 					gridView.SetFocusedRowCellValue("ErpCustomerCode", string.Empty);
-					gridView.SetFocusedRowCellValue("PlasiyerCode", slipSettings.PlasiyerCode);
+					gridView.SetFocusedRowCellValue("PlasiyerCode", slipSettings?.PlasiyerCode ?? string.Empty);
 					gridView.SetFocusedRowCellValue("OppositeCurrAmount", string.Empty);
 					gridView.SetFocusedRowCellValue("OppositeCurr", string.Empty);
 				}
@@ -230,9 +231,11 @@ namespace fenmeLia
 					{
 						double totalAmount = frm.selectedCheckBills.Select((CheckBillModel x) => (accountCurrency == x.Currency) ? x.Amount : x.DovTutar).Sum();
 						// An empty selection is never rejected here; it just writes nothing below.
-						if (totalAmount != Math.Abs(dorlevelAccountSummaryData.Amount) && frm.selectedCheckBills.Count > 0)
+						// The amounts are compared to the cent, so a sum of fractional amounts matches.
+						if (Math.Round(totalAmount, 2) != Math.Round(Math.Abs(dorlevelAccountSummaryData.Amount), 2) && frm.selectedCheckBills.Count > 0)
 						{
 							InfoMessage.Show("Hareket tutarı ile Çek/Senet tutarı uyuşmamaktadır.");
+							frm.Dispose();
 							return;
 						}
 					}
@@ -263,6 +266,7 @@ namespace fenmeLia
 				else
 				{
 					InfoMessage.Show("Hareket para birimi ile Çek/Senet para birimi uyuşmamaktadır.");
+					frm.Dispose();
 				}
 			}
 		}
@@ -274,12 +278,12 @@ namespace fenmeLia
 			changeSlipTypeMenuItem.Enabled = gridView.SelectedRowsCount != 0;
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Type 8 rows never count as having a fiche, so inspect and change stay disabled for
-			// them.
-			bool hasErpFiche = !string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString()) && voucherType != 8;
+			// them, as they do when no row is focused (an empty list).
+			bool hasErpFiche = !string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo")?.ToString()) && voucherType != 8;
 			DorlevelAccountSummaryData accountSummaryItem = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
 			// Enum.Parse throws unless AccountBankCode is an EhoBanks member name, so every
-			// focused row must carry one.
-			EhoBanks ehoBanks = (EhoBanks)Enum.Parse(typeof(EhoBanks), accountSummaryItem.AccountBankCode);
+			// focused row must carry one. Without a focused row no bank gives a receipt.
+			EhoBanks ehoBanks = accountSummaryItem == null ? default(EhoBanks) : (EhoBanks)Enum.Parse(typeof(EhoBanks), accountSummaryItem.AccountBankCode);
 			ficInceleToolStripMenuItem.Enabled = hasErpFiche;
 			fisDegistirToolStripMenuItem.Enabled = hasErpFiche;
 			viewDekontPdfMenuItem.Visible = (ehoBanks == EhoBanks.ingbank || ehoBanks == EhoBanks.halkbank || ehoBanks == EhoBanks.qnbfinansbank);

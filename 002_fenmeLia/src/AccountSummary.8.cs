@@ -131,7 +131,7 @@ namespace fenmeLia
         private void gridView_ValidatingEditor(object sender,
             DevExpress.XtraEditors.Controls.BaseContainerValidateEditorEventArgs e)
         {
-            // Only amount and rate edits are checked; they must be nonzero and below 100.
+            // Only amount and rate edits are checked; they must be greater than zero and below 100.
             if (gridView.FocusedColumn.FieldName == "OppositeCurrAmount" || gridView.FocusedColumn.FieldName == "CurrencyRate")
             {
                 var d = new decimal();
@@ -142,7 +142,7 @@ namespace fenmeLia
                     e.Valid = false;
                     e.ErrorText = "Numeric değer giriniz.";
                 }
-                else if (d == decimal.Zero)
+                else if (d <= decimal.Zero)
                 {
                     e.Valid = false;
                     e.ErrorText = "Değer 0 dan büyük olmalıdır.";

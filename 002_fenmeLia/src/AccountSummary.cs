@@ -33,6 +33,7 @@ namespace fenmeLia
 		private readonly Log _log;
 		private int count;
 		private bool IsHeaderClicked;
+		private System.Drawing.Font _accountedFont;
 
 		public GridControl grdAccountSummary;
 		private GridView gridView;
