@@ -14,7 +14,7 @@ namespace Host
     public static class Program
     {
         /// <param name="args">The accounts file; by default the banking stand-in's data, ../../stubs/BankService/data/accounts.json
-        /// from the current directory (run from 002_fenmeLia/example).</param>
+        /// from the current directory (run from fenmeLia/example).</param>
         [STAThread]
         public static void Main(string[] args)
         {
