@@ -60,7 +60,7 @@ namespace Tests
                 Assert.Equal(new[] { "C-1003", "Kaydedilebilir" }, Cells(screen, "1001-12", "ErpCheckBillNo", "Status"));
 
                 // Money in (1001-10) keeps its type; money out (1001-13) becomes a credit card row.
-                Change(screen, "changeSlipTypeButton", TransactionVoucherType.Credit_Card, "1001-10,1001-13");
+                Change(screen, "changeSlipTypeButton", TransactionVoucherType.KrediKarti, "1001-10,1001-13");
                 Assert.Equal("Havale/EFT", Cells(screen, "1001-10", "FicheType")[0]);
                 Assert.Equal(new[] { "Kredi Kartı", "KK.001", "770.01", "" }, Cells(screen, "1001-13", "FicheType", "ErpCreditCardNo", "AccountingCode", "ErpCustomerCode"));
                 Assert.Equal("\"Borç\" durumunda olan kayıtların fiş türü başarıyla değiştirilmiştir.", screen.Messages.Last());
@@ -86,7 +86,7 @@ namespace Tests
             using (var screen = new Screen(folder: folder).Open())
                 Post(screen, "1001-13");
             using (var screen = new Screen(folder: folder).Open())
-                Assert.Equal(new[] { "Kredi Kartı", DataStatus.Posted.GetDescription() }, Cells(screen, "1001-13", "FicheType", "Status"));
+                Assert.Equal(new[] { "Kredi Kartı", DataStatus.Registered.GetDescription() }, Cells(screen, "1001-13", "FicheType", "Status"));
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Tests
 {
     public class NonTransferableTests
     {
-        private static readonly string Cancelled = DataStatus.TransactionNonTransferable.GetDescription();
+        private static readonly string Cancelled = DataStatus.NonTransferable.GetDescription();
 
         private static int[] Mark(Screen screen, string item, params string[] ids)
         {

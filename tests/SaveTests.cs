@@ -12,7 +12,7 @@ namespace Tests
 {
     public class SaveTests
     {
-        private static readonly string Posted = DataStatus.Posted.GetDescription();
+        private static readonly string Posted = DataStatus.Registered.GetDescription();
         private static readonly string[] OneDaysBankRows = { "1001-14", "1001-15", "1001-16", "1001-17" };
 
         private static string Codes(DorlevelAccountSummaryData r) => string.Join("|", r.UniqueId, r.ErpFicheNo, r.VoucherType, r.ErpCustomerCode,
@@ -51,7 +51,7 @@ namespace Tests
             using (var screen = new Screen(folder: folder).Open())
             {
                 Assert.Equal(posted, screen.Rows.Where(r => r.Status == Posted).Select(Codes));
-                Assert.Equal("320.01.001", ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(unknownIban, "", "", TransactionVoucherType.Havale_EFT));
+                Assert.Equal("320.01.001", ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(unknownIban, "", "", TransactionVoucherType.HavaleEft));
             }
         }
 

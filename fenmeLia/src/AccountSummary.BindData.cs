@@ -117,7 +117,7 @@ namespace fenmeLia
                 // ones just taken from slip settings.
                 if (!string.IsNullOrWhiteSpace(ficheNo))
                 {
-                    if (voucherType == (int)TransactionVoucherType.Banka_Havalesi_Gelen || voucherType == (int)TransactionVoucherType.Banka_Havalesi_Giden)
+                    if (voucherType == (int)TransactionVoucherType.HavaleEft || voucherType == (int)TransactionVoucherType.Virman)
                     {
                         BankLogTraDetail bankaLogTra = ProcessHelper.GetBankaLogTra(ficheNo);
                         // IslemTipi 1 or 2 puts the counterpart code in the bank column, and 0
@@ -155,7 +155,7 @@ namespace fenmeLia
                         }
                     }
 
-                    if (voucherType == (int)TransactionVoucherType.Banka_Virmani || voucherType == (int)TransactionVoucherType.Cari_Virman)
+                    if (voucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || voucherType == (int)TransactionVoucherType.KrediKarti)
                     {
                         var dekoTraDetails = ProcessHelper.GetDekoTra(ficheNo);
                         // The "B" line supplies the bank code and the "M" line the accounting
@@ -168,7 +168,7 @@ namespace fenmeLia
                         muhRefCode = dekoTraDetails.FirstOrDefault()?.MuhRefKodu;
                         documentNumber = dekoTraDetails.FirstOrDefault()?.FisNo.ToString();
 
-                        if (voucherType == (int)TransactionVoucherType.Cari_Virman)
+                        if (voucherType == (int)TransactionVoucherType.KrediKarti)
                         {
                             creditCardNo = ProcessHelper.GetCreditCardAck(ficheNo, data.Id);
                             var creditAckCurrArray = creditCardNo.Split(' ');
@@ -185,16 +185,16 @@ namespace fenmeLia
                         }
                     }
 
-                    if (voucherType == (int)TransactionVoucherType.Cek_Girisi || voucherType == (int)TransactionVoucherType.Cek_Cikisi)
+                    if (voucherType == (int)TransactionVoucherType.Cek || voucherType == (int)TransactionVoucherType.Senet)
                     {
                         // Document types: cheque entry gives 1 for credit ("Credit" or "Alacak")
                         // and 2 otherwise, and cheque exit gives 3 or 4 the same way.
                         int maliDokumanType = 1;
-                        if (voucherType == (int)TransactionVoucherType.Cek_Girisi)
+                        if (voucherType == (int)TransactionVoucherType.Cek)
                         {
                             maliDokumanType = (data.Type == "Credit" || data.Type == "Alacak") ? 1 : 2;
                         }
-                        if (voucherType == (int)TransactionVoucherType.Cek_Cikisi)
+                        if (voucherType == (int)TransactionVoucherType.Senet)
                         {
                             maliDokumanType = (data.Type == "Credit" || data.Type == "Alacak") ? 3 : 4;
                         }
@@ -234,7 +234,7 @@ namespace fenmeLia
                             currencyAmount = Math.Round(billmodels.FirstOrDefault().DEKTUTAR / billmodels.FirstOrDefault().DEKDOVTUT, 4);
                     }
 
-                    if (voucherType == (int)TransactionVoucherType.Kasa_Islemi)
+                    if (voucherType == (int)TransactionVoucherType.KasaTahsilatOdeme)
                     {
                         var safeDepositColumns = ProcessHelper.GetSavedSafeDepositColumnsById(data.Id);
                         safeDepositCard = safeDepositColumns.KSMAS_KOD;
@@ -257,35 +257,35 @@ namespace fenmeLia
                 }
                 else
                 {
-                    if (voucherType == (int)TransactionVoucherType.Banka_Havalesi_Gelen || voucherType == (int)TransactionVoucherType.Banka_Havalesi_Giden)
+                    if (voucherType == (int)TransactionVoucherType.HavaleEft || voucherType == (int)TransactionVoucherType.Virman)
                     {
                         erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(data.OppositeIban, data.OppositeAccountNumber, data.CurrencyCode, data.Description, (TransactionVoucherType)voucherType, netHesModel.NetHesCode, netHesModel.NetBankCode);
                         // Outgoing transfers drop the customer code matched from slip settings, so
                         // only the bank code is kept for them.
                         erpCustomerCode = string.Empty;
                     }
-                    if (voucherType == (int)TransactionVoucherType.Banka_Havalesi_Gelen)
+                    if (voucherType == (int)TransactionVoucherType.HavaleEft)
                     {
-                        erpCustomerCode = ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(data.OppositeIban, data.OppositeAccountNumber, data.Description, TransactionVoucherType.Banka_Havalesi_Gelen);
+                        erpCustomerCode = ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(data.OppositeIban, data.OppositeAccountNumber, data.Description, TransactionVoucherType.HavaleEft);
                     }
 
                     // When an incoming transfer matches both a bank and a customer, the customer
                     // code wins and the bank code is cleared.
-                    if (voucherType == (int)TransactionVoucherType.Banka_Havalesi_Gelen && !string.IsNullOrEmpty(erpBankCode) && !string.IsNullOrEmpty(erpCustomerCode))
+                    if (voucherType == (int)TransactionVoucherType.HavaleEft && !string.IsNullOrEmpty(erpBankCode) && !string.IsNullOrEmpty(erpCustomerCode))
                     {
                         erpBankCode = string.Empty;
                     }
 
-                    if (voucherType == (int)TransactionVoucherType.Cek_Girisi || voucherType == (int)TransactionVoucherType.Cek_Cikisi)
+                    if (voucherType == (int)TransactionVoucherType.Cek || voucherType == (int)TransactionVoucherType.Senet)
                     {
                         NetOpenX50.TCekSenType senetType = NetOpenX50.TCekSenType.csMCEK;
-                        if (voucherType == (int)TransactionVoucherType.Cek_Girisi)
+                        if (voucherType == (int)TransactionVoucherType.Cek)
                         {
                             // These cheque types go in the same order as the document types 1 to 4
                             // used for registered rows.
                             senetType = (data.Type == "Credit" || data.Type == "Alacak") ? (NetOpenX50.TCekSenType)0 : (NetOpenX50.TCekSenType)2;
                         }
-                        if (voucherType == (int)TransactionVoucherType.Cek_Cikisi)
+                        if (voucherType == (int)TransactionVoucherType.Senet)
                         {
                             senetType = (data.Type == "Credit" || data.Type == "Alacak") ? (NetOpenX50.TCekSenType)1 : (NetOpenX50.TCekSenType)3;
                         }
@@ -345,13 +345,13 @@ namespace fenmeLia
                         }
                     }
 
-                    if (voucherType == (int)TransactionVoucherType.Kasa_Islemi)
+                    if (voucherType == (int)TransactionVoucherType.KasaTahsilatOdeme)
                     {
                         // Cash rows match on the transaction's own account, not the counterpart's.
-                        erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(data.AccountIban, data.AccountNumber, data.AccountCurrency, data.Description, TransactionVoucherType.Kasa_Islemi, netHesModel.NetHesCode, netHesModel.NetBankCode);
+                        erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(data.AccountIban, data.AccountNumber, data.AccountCurrency, data.Description, TransactionVoucherType.KasaTahsilatOdeme, netHesModel.NetHesCode, netHesModel.NetBankCode);
                     }
 
-                    if (voucherType != (int)TransactionVoucherType.Cek_Cikisi && voucherType != (int)TransactionVoucherType.Cek_Girisi && voucherType != (int)TransactionVoucherType.Kasa_Islemi)
+                    if (voucherType != (int)TransactionVoucherType.Senet && voucherType != (int)TransactionVoucherType.Cek && voucherType != (int)TransactionVoucherType.KasaTahsilatOdeme)
                     {
                         // Document numbers are cut to their first 15 characters, e.g. a
                         // 20-character number keeps 15, and null stays null. The full number is

@@ -199,7 +199,7 @@ namespace fenmeLia
 			DorlevelAccountSummaryData dorlevelAccountSummaryData = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
 			// Only voucher types 4 and 5 take cheque/note numbers. Deleting clears the numbers and
 			// the project, plasiyer and accounting codes copied from the bills, and sets the row
-			// back to Wait.
+			// back to SummaryNotCompleted.
 			if (dorlevelAccountSummaryData.VoucherType == 4 || dorlevelAccountSummaryData.VoucherType == 5)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
@@ -208,7 +208,7 @@ namespace fenmeLia
 					gridView.SetFocusedRowCellValue("ProjectCode", string.Empty);
 					gridView.SetFocusedRowCellValue("PlasiyerCode", string.Empty);
 					gridView.SetFocusedRowCellValue("MuhRefCode", string.Empty);
-					gridView.SetFocusedRowCellValue("Status", DataStatus.Wait.GetDescription());
+					gridView.SetFocusedRowCellValue("Status", DataStatus.SummaryNotCompleted.GetDescription());
 					return;
 				}
 				string accountCurrency = dorlevelAccountSummaryData.AccountCurrency;
@@ -286,7 +286,7 @@ namespace fenmeLia
 			EhoBanks ehoBanks = accountSummaryItem == null ? default(EhoBanks) : (EhoBanks)Enum.Parse(typeof(EhoBanks), accountSummaryItem.AccountBankCode);
 			ficInceleToolStripMenuItem.Enabled = hasErpFiche;
 			fisDegistirToolStripMenuItem.Enabled = hasErpFiche;
-			viewDekontPdfMenuItem.Visible = (ehoBanks == EhoBanks.ingbank || ehoBanks == EhoBanks.halkbank || ehoBanks == EhoBanks.qnbfinansbank);
+			viewDekontPdfMenuItem.Visible = (ehoBanks == EhoBanks.Yapikredi || ehoBanks == EhoBanks.Ziraat || ehoBanks == EhoBanks.Anadolu);
 			viewDekontPdfMenuItem.Enabled = (gridView.SelectedRowsCount < 2);
 			// The bulk-assign items start disabled and are turned on by any selected transferable
 			// row of type 1 or 2.
@@ -346,7 +346,7 @@ namespace fenmeLia
 		{
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Accounting codes apply only to incoming and outgoing EFT rows.
-			if (voucherType == Convert.ToInt32(TransactionVoucherType.EftGelen) || voucherType == Convert.ToInt32(TransactionVoucherType.EftGiden))
+			if (voucherType == Convert.ToInt32(TransactionVoucherType.BankaTahsilatOdeme) || voucherType == Convert.ToInt32(TransactionVoucherType.KrediKarti))
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -422,9 +422,9 @@ namespace fenmeLia
 		private void GridView_ShowingEditor(object sender, CancelEventArgs e)
 		{
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
-			// Interrupted and Completed rows are read-only. Each later check only sets Cancel and
+			// Non-transferable and registered rows are read-only. Each later check only sets Cancel and
 			// never clears it, so any one rule is enough to block the edit.
-			if (gridView.GetFocusedRowCellValue("Status")?.ToString() == DataStatus.Interrupted.GetDescription() || gridView.GetFocusedRowCellValue("Status")?.ToString() == DataStatus.Completed.GetDescription())
+			if (gridView.GetFocusedRowCellValue("Status")?.ToString() == DataStatus.NonTransferable.GetDescription() || gridView.GetFocusedRowCellValue("Status")?.ToString() == DataStatus.Registered.GetDescription())
 			{
 				e.Cancel = true;
 			}

@@ -141,7 +141,7 @@ namespace fenmeLia
         {
             // This is an async void handler, so an exception from ChangeSlipType is not caught
             // here.
-            var transactionVoucherType = TransactionVoucherType.RECEIVED;
+            var transactionVoucherType = TransactionVoucherType.HavaleEft;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -150,7 +150,7 @@ namespace fenmeLia
         /// </summary>
         private async void VirementSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.TRANSFER;
+            var transactionVoucherType = TransactionVoucherType.Virman;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -159,7 +159,7 @@ namespace fenmeLia
         /// </summary>        
         private async void creditCardSlipSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.CREDIT_CARD_SLIP;
+            var transactionVoucherType = TransactionVoucherType.KrediKarti;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -168,8 +168,8 @@ namespace fenmeLia
         /// </summary>
         private async void RemittalOrEftSlipMenuItem_Click(object sender, EventArgs e)
         {
-            // This uses the same RECEIVED type as the receipt button.
-            var transactionVoucherType = TransactionVoucherType.RECEIVED;
+            // This uses the same HavaleEft type as the change slip type button.
+            var transactionVoucherType = TransactionVoucherType.HavaleEft;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -178,7 +178,7 @@ namespace fenmeLia
         /// </summary>
         private async void BankSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.ACCOUNT_SLIP;
+            var transactionVoucherType = TransactionVoucherType.BankaTahsilatOdeme;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -187,7 +187,7 @@ namespace fenmeLia
         /// </summary>
         private async void CheckSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.CHECK_BILL_SLIP;
+            var transactionVoucherType = TransactionVoucherType.Cek;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -196,7 +196,7 @@ namespace fenmeLia
         /// </summary>
         private async void BillSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.BILL_SLIP;
+            var transactionVoucherType = TransactionVoucherType.Senet;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -205,7 +205,7 @@ namespace fenmeLia
         /// </summary>
         private async void SafeDepositSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.CASH_SLIP;
+            var transactionVoucherType = TransactionVoucherType.KasaTahsilatOdeme;
             await ChangeSlipType(transactionVoucherType);
         }
 
@@ -346,7 +346,7 @@ namespace fenmeLia
             // Status holds enum descriptions, so comparisons go through EnumHelper.GetDescription.
             string value = gridView.GetRowCellValue(e.RowHandle, "Status")?.ToString();
 
-            if (value == EnumHelper.GetDescription(DataStatus.AccountedBecauseOfDate))
+            if (value == EnumHelper.GetDescription(DataStatus.Registered))
             {
                 // Rows accounted because of their date are unselected each time they are drawn, so
                 // they cannot stay selected.
@@ -354,7 +354,7 @@ namespace fenmeLia
                 e.Appearance.ForeColor = Color.Gray;
                 e.Appearance.Font = _accountedFont ?? (_accountedFont = new Font(grdAccountSummary.Font, FontStyle.Italic));
             }
-            else if (value == EnumHelper.GetDescription(DataStatus.Empty))
+            else if (value == EnumHelper.GetDescription(DataStatus.SummaryNotCompleted))
             {
                 e.Appearance.ForeColor = Color.Red;
                 // MissingField is a comma-separated list of field names, such as
@@ -370,7 +370,7 @@ namespace fenmeLia
                     }
                 }
             }
-            else if (value == EnumHelper.GetDescription(DataStatus.AccountedBecauseOfUser))
+            else if (value == EnumHelper.GetDescription(DataStatus.NonTransferable))
             {
                 e.Appearance.ForeColor = Color.Gray;
                 e.Appearance.Font = _accountedFont ?? (_accountedFont = new Font(grdAccountSummary.Font, FontStyle.Italic));
@@ -473,7 +473,7 @@ namespace fenmeLia
                 // ErpCheckBillNo may hold several numbers separated by ';'. Only the first one is
                 // used to find the currency.
                 string[] arr = dorlevelAccountSummaryData.ErpCheckBillNo.Split(';');
-                if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.CHECK_BILL_SLIP)
+                if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Cek)
                 {
                     // "A" picks the received cheque or bill type, and any other value picks the
                     // given one. Check slips look up cheques and all other vouchers look up bills.
@@ -522,7 +522,7 @@ namespace fenmeLia
             // setting.
             if (currencyKeys.OppositeCurrencyType != 0 && currencyKeys.CurrencyType != currencyKeys.OppositeCurrencyType)
             {
-                if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.TRANSFER || dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.RECEIVED)
+                if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Virman || dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.HavaleEft)
                 {
                     UserCurrencyResourceType userCurrencyResourceType;
                     currencyKeys.OppositeCurrencyAmount = GetCurrencyValue(dorlevelAccountSummaryData.Date, currencyKeys.OppositeCurrencyType, out userCurrencyResourceType);

@@ -26,7 +26,7 @@ namespace fenmeLia
         /// Shows the slip-type dialog, changes the type of the eligible selected rows, then fills
         /// each changed row from that type's slip settings.
         /// </summary>
-        async Task ChangeSlipType(TransactionVoucherType voucherType = TransactionVoucherType.Havale_EFT)
+        async Task ChangeSlipType(TransactionVoucherType voucherType = TransactionVoucherType.HavaleEft)
         {
             var changeSlipTypeVM = ChangeSlipTypeForm.Show(voucherType);
             if (changeSlipTypeVM.DialogResult == DialogResult.Yes)
@@ -44,13 +44,13 @@ namespace fenmeLia
                 {
                     DorlevelAccountSummaryData accountSummary = (DorlevelAccountSummaryData)gridView.GetRow(selectedIndex);
                     // Rows marked "A" are left out only when the voucherType argument is
-                    // Credit_Card.
-                    if (accountSummary.DebitOrCredit == "A" && voucherType == TransactionVoucherType.Credit_Card)
+                    // KrediKarti.
+                    if (accountSummary.DebitOrCredit == "A" && voucherType == TransactionVoucherType.KrediKarti)
                         continue;
 
-                    // Rows that already carry an ERP fiche number or are Recorded are left
+                    // Rows that already carry an ERP fiche number or are Registered are left
                     // untouched.
-                    if (!string.IsNullOrEmpty(gridView.GetRowCellValue(selectedIndex, "ErpFicheNo").ToString()) || gridView.GetRowCellValue(selectedIndex, "Status").ToString()== DataStatus.Recorded.GetDescription())
+                    if (!string.IsNullOrEmpty(gridView.GetRowCellValue(selectedIndex, "ErpFicheNo").ToString()) || gridView.GetRowCellValue(selectedIndex, "Status").ToString()== DataStatus.Registered.GetDescription())
                         continue;
 
                     // Both lists are filled together, so position i in one matches position i in
@@ -61,26 +61,26 @@ namespace fenmeLia
 
                 switch (changeSlipTypeVM.SlipType)
                 {
-                    case TransactionVoucherType.Havale_EFT:
+                    case TransactionVoucherType.HavaleEft:
                         await ChangeSlipTypeToRemittalOrEft(accountSummaryData, accountSumIndexNumbers);
                         break;
                     case TransactionVoucherType.Virman:
                         await ChangeSlipTypeToVirement(accountSummaryData, accountSumIndexNumbers);
                         break;
-                    case TransactionVoucherType.BankToBank:
+                    case TransactionVoucherType.BankaTahsilatOdeme:
                         ChangeSlipTypeToBank(accountSummaryData, accountSumIndexNumbers);
                         break;
-                    case TransactionVoucherType.CheckSlip:
-                        ChangeSlipTypeToCheckBill(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.CheckSlip);
+                    case TransactionVoucherType.Cek:
+                        ChangeSlipTypeToCheckBill(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.Cek);
                         break;
-                    case TransactionVoucherType.VoucherSlip:
-                        ChangeSlipTypeToCheckBill(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.VoucherSlip);
+                    case TransactionVoucherType.Senet:
+                        ChangeSlipTypeToCheckBill(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.Senet);
                         break;
-                    case TransactionVoucherType.Credit_Card:
-                        ChangeSlipTypeToCreditCard(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.Credit_Card);
+                    case TransactionVoucherType.KrediKarti:
+                        ChangeSlipTypeToCreditCard(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.KrediKarti);
                         break;
-                    case TransactionVoucherType.Safe_Deposit:
-                        await ChangeSlipTypeToSafeDeposit(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.Safe_Deposit);
+                    case TransactionVoucherType.KasaTahsilatOdeme:
+                        await ChangeSlipTypeToSafeDeposit(accountSummaryData, accountSumIndexNumbers, TransactionVoucherType.KasaTahsilatOdeme);
                         break;
                 }
 
@@ -161,14 +161,14 @@ namespace fenmeLia
                     count++;
                 }
                 // With an empty list both flags are true (0 == 0), so the full success message is
-                // shown. For any type other than Credit_Card, both are false whenever the list has
+                // shown. For any type other than KrediKarti, both are false whenever the list has
                 // rows.
-                bool isAllCredit = accountSummaryData.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.Credit_Card && x.DebitOrCredit == "B").Count == accountSummaryData.Count;
-                bool isAllDebit = accountSummaryData.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.Credit_Card && x.DebitOrCredit == "A").Count == accountSummaryData.Count;
+                bool isAllCredit = accountSummaryData.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.KrediKarti && x.DebitOrCredit == "B").Count == accountSummaryData.Count;
+                bool isAllDebit = accountSummaryData.FindAll(x => changeSlipTypeVM.SlipType == TransactionVoucherType.KrediKarti && x.DebitOrCredit == "A").Count == accountSummaryData.Count;
                 string message = string.Empty;
-                // With Credit_Card, an all-"A" list shows no message, and a mixed list reports
+                // With KrediKarti, an all-"A" list shows no message, and a mixed list reports
                 // that only the "Borç" rows changed.
-                if(changeSlipTypeVM.SlipType != TransactionVoucherType.Credit_Card || isAllCredit)
+                if(changeSlipTypeVM.SlipType != TransactionVoucherType.KrediKarti || isAllCredit)
                     message = "Seçilen kayıtların fiş türü başarıyla değiştirilmiştir.";
                 else if (isAllDebit)
                     message = string.Empty;
@@ -239,7 +239,7 @@ namespace fenmeLia
         {
             switch ((TransactionVoucherType)voucherType)
             {
-                case TransactionVoucherType.Havale_EFT:
+                case TransactionVoucherType.HavaleEft:
                     // Any value other than "A", null included, maps to TRCODE = 4.
                     if (debitOrCredit == "A")
                         return "AND TRCODE = 3"; //Banka Giden
@@ -247,7 +247,7 @@ namespace fenmeLia
                         return "AND TRCODE = 4"; //Banka Gelen
                 case TransactionVoucherType.Virman:
                     return "AND TRCODE = 2";
-                case TransactionVoucherType.BankToBank:
+                case TransactionVoucherType.BankaTahsilatOdeme:
                     return "AND TRCODE = 1";
                 default:
                     return string.Empty;
@@ -320,8 +320,8 @@ namespace fenmeLia
                 double.TryParse(gridView.GetRowCellValue(e.RowHandle, "OppositeCurrAmount")?.ToString(), out currencyRate);
 
                 string missingField = "";
-                // True when VoucherTypeTable holds OppositeDebt for this row's UniqueId.
-                bool isDebtDebit = ProcessHelper.VoucherTypeTable.GetVoucherStatus(((DorlevelAccountSummaryData)gridView.GetRow(e.RowHandle)).UniqueId) == (int)VoucherStatus.OppositeDebt;
+                // True when VoucherTypeTable holds NonTransferable for this row's UniqueId.
+                bool isDebtDebit = ProcessHelper.VoucherTypeTable.GetVoucherStatus(((DorlevelAccountSummaryData)gridView.GetRow(e.RowHandle)).UniqueId) == (int)DataStatus.NonTransferable;
                 gridView.SetRowCellValue(e.RowHandle, "Status", GetSummaryStatusText(typeCode, bankCode, accountCode, checkNo, projectCode, ccNo, sdCode, erpProjectCode,erpPlasiyerCode,erpMuhRefCode, out missingField, isDebtDebit, currencyType, currencyRate));
                 gridView.SetRowCellValue(e.RowHandle, "MissingField", missingField);
                 EnableSaveButton();
@@ -426,12 +426,12 @@ namespace fenmeLia
                     // Index 0 selects grouping mode; any other choice creates vouchers row by row.
                     if (comboAsGrouping.SelectedIndex == 0)
                     {
-                        // Only BankToBank rows and Credit_Card rows marked "B" are grouped, giving
+                        // Only BankaTahsilatOdeme rows and KrediKarti rows marked "B" are grouped, giving
                         // one voucher per account, type and calendar day. Example: three
-                        // BankToBank rows on one account at 09:00, 11:30 and 16:00 of the same day
+                        // BankaTahsilatOdeme rows on one account at 09:00, 11:30 and 16:00 of the same day
                         // form one group, and a fourth row on the next day forms another.
                         var groupedList = accountSumData
-                            .Where(w=> w.VoucherType == (int)TransactionVoucherType.BankToBank || (w.VoucherType == (int)TransactionVoucherType.Credit_Card && w.DebitOrCredit == "B"))
+                            .Where(w=> w.VoucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || (w.VoucherType == (int)TransactionVoucherType.KrediKarti && w.DebitOrCredit == "B"))
                             .GroupBy(g => new { g.AccountId, g.VoucherType, g.Date.Date})
                             .Select(s => new { s.Key.VoucherType, Datas = s.ToList() })
                             .ToList();
@@ -493,7 +493,7 @@ namespace fenmeLia
 
                         // Rows already handled by the grouping above, failed ones included, are
                         // removed here so FisOlustur never makes a second voucher for them.
-                        accountSumData.RemoveAll(w => w.VoucherType == (int)TransactionVoucherType.BankToBank || (w.VoucherType == (int)TransactionVoucherType.Credit_Card && w.DebitOrCredit == "B"));
+                        accountSumData.RemoveAll(w => w.VoucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || (w.VoucherType == (int)TransactionVoucherType.KrediKarti && w.DebitOrCredit == "B"));
                         succCount += FisOlustur(accountSumData);
                     }
                     else

@@ -81,8 +81,8 @@ namespace fenmeLia
                 if (string.IsNullOrEmpty(rowData.ErpFicheNo) && rowData.IsNonTransferable == false)
                 {
                     rowData.IsNonTransferable = true;
-                    rowData.Status = EnumHelper.GetDescription(DataStatus.TransactionNonTransferable);
-                    ProcessHelper.VoucherTypeTable.InsertTable(rowData.UniqueId, rowData.VoucherType, (int)DataStatus.TransactionNonTransferable);
+                    rowData.Status = EnumHelper.GetDescription(DataStatus.NonTransferable);
+                    ProcessHelper.VoucherTypeTable.InsertTable(rowData.UniqueId, rowData.VoucherType, (int)DataStatus.NonTransferable);
                     gridView.RefreshRow(i);
                     rowCountInt++;
                 }

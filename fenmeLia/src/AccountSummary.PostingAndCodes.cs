@@ -46,7 +46,7 @@ namespace fenmeLia
                 var isModelValid = BeforeSave(accountSummaryItem);
                 if (string.IsNullOrEmpty(isModelValid))
                 {
-                    if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEftVirman || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman) //Havale/Eft veya Virman
+                    if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman) //Havale/Eft veya Virman
                     {
                         // The customer card is updated before the voucher is created. This runs
                         // even when posting later fails.
@@ -170,7 +170,7 @@ namespace fenmeLia
                             errorMessage = ProcessHelper.HavaleEftVirmanFisiOlustur(accountSummaryItem);
                         }
                     }
-                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || accountSummaryItem.VoucherType == (int)TransactionVoucherType.SayisalPosIade) // Banka Tahsilat/Ödeme
+                    else if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || accountSummaryItem.VoucherType == (int)TransactionVoucherType.KrediKarti) // Banka Tahsilat/Ödeme
                     {
                         errorMessage = ProcessHelper.BankaBorcAlacakFisiOlustur(new List<DorlevelAccountSummaryData> { accountSummaryItem });
                     }
@@ -216,7 +216,7 @@ namespace fenmeLia
                 ProcessHelper.VoucherTypeTable.InsertTable(
                     accountSummaryItem.UniqueId,
                     accountSummaryItem.VoucherType,
-                    (int)DataStatus.Posted);
+                    (int)DataStatus.Registered);
 
             accountSummaryItem.ErpFicheNo = ProcessHelper.GetFicheNoByUniqueId(
                 accountSummaryItem.UniqueId,
@@ -234,7 +234,7 @@ namespace fenmeLia
                     accountSummaryItem.VoucherType);
             }
 
-            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEftVirman || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman)
+            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman)
             {
                 // Bank cards are updated only after a successful post, while customer cards are
                 // updated before posting.
@@ -255,7 +255,7 @@ namespace fenmeLia
             gridView.SetRowCellValue(
                 accountSummaryItem.SelectedIndex,
                 "Status",
-                EnumHelper.GetDescription(DataStatus.Posted));
+                EnumHelper.GetDescription(DataStatus.Registered));
 
             // The explanation comes from the line's own GeneralExplanation first, then from the
             // argument, then from Description.
@@ -311,7 +311,7 @@ namespace fenmeLia
 
             // A transfer needs either a customer code or a bank code. An internal transfer always
             // needs a bank code.
-            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEftVirman && string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode) && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
+            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft && string.IsNullOrEmpty(accountSummaryItem.ErpCustomerCode) && string.IsNullOrEmpty(accountSummaryItem.ErpBankCode))
             {
                 return "ERP Cari Hesap bilgisi veya ERP Banka Kodu bilgisi zorunludur.";
             }
@@ -324,7 +324,7 @@ namespace fenmeLia
             {
                 return "ERP Muhasebe Kodu bilgisi zorunludur.";
             }
-            if ((accountSummaryItem.VoucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Cek || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Senet || accountSummaryItem.VoucherType == (int)TransactionVoucherType.SayisalPosIade)
+            if ((accountSummaryItem.VoucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Cek || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Senet || accountSummaryItem.VoucherType == (int)TransactionVoucherType.KrediKarti)
                 && string.IsNullOrEmpty(accountSummaryItem.DekontSeriNo))
             {
                 return "Dekont Seri No bilgisi zorunludur. Lütfen Online Hesap Özeti Uygulaması -> Ayarlar -> Fiş Ayarları ekranından doldurunuz.";
@@ -339,7 +339,7 @@ namespace fenmeLia
 
             // Digital POS refunds are also checked against the slip settings for their type. When
             // no setting exists, fSet is null and none of these codes is required.
-            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.SayisalPosIade)
+            if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.KrediKarti)
             {
                 if (!string.IsNullOrEmpty(fSet?.AccountingReferenceCode))
                 {
@@ -453,7 +453,7 @@ namespace fenmeLia
                 {
                     var voucherType = Convert.ToInt32(gridView.GetRowCellValue(rowHandle, "VoucherType"));
                     var row = (DorlevelAccountSummaryData)gridView.GetRow(rowHandle);
-                    if (voucherType == (int)TransactionVoucherType.HavaleEftVirman)
+                    if (voucherType == (int)TransactionVoucherType.HavaleEft)
                     {
                         gridView.SetRowCellValue(rowHandle, "ErpCustomerCode", cariKod);
                         // The manual flag makes posting update the customer card first.
@@ -501,10 +501,10 @@ namespace fenmeLia
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
             // The focused row's bank account is used to look up the code that is then applied to
             // every selected row.
-            var erpBankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.HavaleEftVirman);
+            var erpBankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.HavaleEft);
             if (!string.IsNullOrEmpty(erpBankCode))
             {
-                SetAllBankCode(erpBankCode, TransactionVoucherType.HavaleEftVirman);
+                SetAllBankCode(erpBankCode, TransactionVoucherType.HavaleEft);
             }
         }
 

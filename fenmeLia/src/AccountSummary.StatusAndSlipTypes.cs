@@ -39,18 +39,18 @@ namespace fenmeLia
             MissingField = "";
             // A non-transferable line is reported as cancelled before any other check, so
             // MissingField stays empty even when codes are absent.
-            if (isNonTransferable) return EnumHelper.GetDescription(DataStatus.SummaryCancelled);
+            if (isNonTransferable) return EnumHelper.GetDescription(DataStatus.NonTransferable);
             var transactionVoucherType = (TransactionVoucherType)voucherType;
             // A voucher type not listed here leaves hasValidData false, and the checks below can
             // only clear it, so such a line is always reported as not completed.
             switch (transactionVoucherType)
             {
-                case TransactionVoucherType.Virement:
+                case TransactionVoucherType.Virman:
                     hasValidData = !string.IsNullOrEmpty(erpBankCode);
                     if (string.IsNullOrEmpty(erpBankCode))
                         MissingField = "ErpBankCode";
                     break;
-                case TransactionVoucherType.Remittal:
+                case TransactionVoucherType.HavaleEft:
                     // Either code is enough for a remittal. When both are empty MissingField
                     // becomes "ErpCustomerCode,ErpBankCode".
                     hasValidData = !string.IsNullOrEmpty(erpCustomerCode) || !string.IsNullOrEmpty(erpBankCode);
@@ -61,19 +61,19 @@ namespace fenmeLia
                             MissingField += ",ErpBankCode";
                     }
                     break;
-                case TransactionVoucherType.ClosedCheckBill:
-                case TransactionVoucherType.OpenCheckBill:
+                case TransactionVoucherType.Cek:
+                case TransactionVoucherType.Senet:
                     hasValidData = !string.IsNullOrEmpty(erpCheckBillNo);
                     if (string.IsNullOrEmpty(erpCheckBillNo))
                         MissingField = "ErpCheckBillNo";
                     break;
-                case TransactionVoucherType.Bank:
-                case TransactionVoucherType.Cash:
+                case TransactionVoucherType.BankaTahsilatOdeme:
+                case TransactionVoucherType.KrediKarti:
                     hasValidData = !string.IsNullOrEmpty(accountingCode);
                     if (string.IsNullOrEmpty(accountingCode))
                         MissingField = "AccountingCode";
                     break;
-                case TransactionVoucherType.SafeDeposit:
+                case TransactionVoucherType.KasaTahsilatOdeme:
                     hasValidData = !string.IsNullOrEmpty(erpSafeDepositCode);
                     if (string.IsNullOrEmpty(erpSafeDepositCode))
                         MissingField = "ErpSafeDepositCode";
@@ -83,7 +83,7 @@ namespace fenmeLia
             // Check bill lines skip these column-driven checks. Each check appends with a leading
             // comma even when MissingField was empty, so a virement with a bank code but an empty
             // visible project code gives ",ProjectCode".
-            if (transactionVoucherType != TransactionVoucherType.ClosedCheckBill && transactionVoucherType != TransactionVoucherType.OpenCheckBill)
+            if (transactionVoucherType != TransactionVoucherType.Cek && transactionVoucherType != TransactionVoucherType.Senet)
             {
                 if (colProjectCode.Visible && string.IsNullOrEmpty(projeKod))
                 {
@@ -110,7 +110,7 @@ namespace fenmeLia
                 MissingField += ",OppositeCurrAmount";
             }
 
-            return hasValidData ? EnumHelper.GetDescription(DataStatus.SummaryCompleted) : EnumHelper.GetDescription(DataStatus.SummaryNotCompleted);
+            return hasValidData ? EnumHelper.GetDescription(DataStatus.Registrable) : EnumHelper.GetDescription(DataStatus.SummaryNotCompleted);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace fenmeLia
             foreach (var account in accountSummaries)
             {
                 account.HasVoucherTypeChanged = true;
-                account.VoucherType = (int)TransactionVoucherType.Remittal;
+                account.VoucherType = (int)TransactionVoucherType.HavaleEft;
                 // Old codes are cleared first so that a failed match cannot leave codes from the
                 // previous voucher type on the line.
                 account.ErpBankCode = string.Empty;
@@ -133,9 +133,9 @@ namespace fenmeLia
                 account.ErpCheckBillNo = string.Empty;
 
                 var erpCustomerCode = ProcessHelper.GetMatchedCustomerCodeByIbanOrAccountNo(account.ReceiverIban,
-                    account.ReceiverAccountNo, account.Description, TransactionVoucherType.Remittal);
+                    account.ReceiverAccountNo, account.Description, TransactionVoucherType.HavaleEft);
                 var erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.ReceiverIban,
-                    account.ReceiverAccountNo, account.Currency, account.Description, TransactionVoucherType.Remittal, account.NetHesCode, account.NetBankCode);
+                    account.ReceiverAccountNo, account.Currency, account.Description, TransactionVoucherType.HavaleEft, account.NetHesCode, account.NetBankCode);
 
                 // Status here comes only from the match result. The project, plasiyer, accounting
                 // reference and opposite currency checks in GetSummaryStatusText are not applied.
@@ -152,7 +152,7 @@ namespace fenmeLia
                     }
                     account.ErpCustomerCode = erpCustomerCode;
                     account.ErpBankCode = erpBankCode;
-                    gridView.SetRowCellValue(indexNumbers[count], "Status", EnumHelper.GetDescription(DataStatus.SummaryCompleted));
+                    gridView.SetRowCellValue(indexNumbers[count], "Status", EnumHelper.GetDescription(DataStatus.Registrable));
                 }
 
                 gridView.SetRowCellValue(indexNumbers[count], "VoucherType", account.VoucherType);
@@ -177,14 +177,14 @@ namespace fenmeLia
             foreach (var account in accountSummaries)
             {
                 account.HasVoucherTypeChanged = true;
-                account.VoucherType = (int)TransactionVoucherType.Virement;
+                account.VoucherType = (int)TransactionVoucherType.Virman;
                 account.ErpCustomerCode = string.Empty;
                 account.ErpBankCode = string.Empty;
                 account.DekontNo = string.IsNullOrEmpty(account.DekontNo) ? account.BankDekontNo : account.DekontNo;
                 account.ErpCheckBillNo = string.Empty;
 
                 var erpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.ReceiverIban,
-                    account.ReceiverAccountNo, account.Currency, account.Description, TransactionVoucherType.Virement, account.NetHesCode, account.NetBankCode);
+                    account.ReceiverAccountNo, account.Currency, account.Description, TransactionVoucherType.Virman, account.NetHesCode, account.NetBankCode);
 
                 if (string.IsNullOrEmpty(erpBankCode))
                 {
@@ -195,7 +195,7 @@ namespace fenmeLia
                 {
                     account.ErpBankCode = erpBankCode;
                     gridView.SetRowCellValue(indexNumbers[count], "Status",
-                        EnumHelper.GetDescription(DataStatus.SummaryCompleted));
+                        EnumHelper.GetDescription(DataStatus.Registrable));
                 }
                 gridView.SetRowCellValue(indexNumbers[count], "VoucherType", account.VoucherType);
                 gridView.SetRowCellValue(indexNumbers[count], "ErpBankCode", account.ErpBankCode);
@@ -219,7 +219,7 @@ namespace fenmeLia
             foreach (var account in accountSummaries)
             {
                 account.HasVoucherTypeChanged = true;
-                account.VoucherType = (int)TransactionVoucherType.Bank;
+                account.VoucherType = (int)TransactionVoucherType.BankaTahsilatOdeme;
                 account.ErpBankCode = string.Empty;
                 account.ErpCustomerCode = string.Empty;
                 account.DekontNo = string.IsNullOrEmpty(account.DekontNo) ? account.BankDekontNo : account.DekontNo;
@@ -229,7 +229,7 @@ namespace fenmeLia
                 gridView.SetRowCellValue(indexNumbers[count], "VoucherType", account.VoucherType);
                 gridView.SetRowCellValue(indexNumbers[count], "ErpCreditCardNo", string.Empty);
                 gridView.SetRowCellValue(indexNumbers[count], "ErpSafeDepositCode", string.Empty);
-                gridView.SetRowCellValue(indexNumbers[count], "Status", EnumHelper.GetDescription(DataStatus.SummaryCompleted));
+                gridView.SetRowCellValue(indexNumbers[count], "Status", EnumHelper.GetDescription(DataStatus.Registrable));
                 gridView.SetRowCellValue(indexNumbers[count], "DekontNo", account.DekontNo);
                 gridView.SetRowCellValue(indexNumbers[count], "ErpCheckBillNo", account.ErpCheckBillNo);
                 gridView.RefreshRow(indexNumbers[count]);
@@ -250,13 +250,13 @@ namespace fenmeLia
                 account.VoucherType = (int)voucherType;
                 // This default is what gets searched when voucherType is neither check bill type.
                 var cekSenType = TCekSenType.csMCEK;
-                if (voucherType == TransactionVoucherType.ClosedCheckBill)
+                if (voucherType == TransactionVoucherType.Cek)
                 {
                     // "Credit" and "Alacak" are both treated as the credit side, so either value
                     // selects the first of the two kinds.
                     cekSenType = account.Type == "Credit" || account.Type == "Alacak" ? TCekSenType.csKKTD : TCekSenType.csKKTK;
                 }
-                if (voucherType == TransactionVoucherType.OpenCheckBill)
+                if (voucherType == TransactionVoucherType.Senet)
                 {
                     cekSenType = account.Type == "Credit" || account.Type == "Alacak" ? TCekSenType.csACEK : TCekSenType.csACEC;
                 }
@@ -322,12 +322,12 @@ namespace fenmeLia
                 account.HasVoucherTypeChanged = true;
                 account.VoucherType = (int)voucherType;
                 account.ErpBankCode = ProcessHelper.GetMatchedBankCodeByIbanOrAccountNo(account.AccountIban,
-                    account.AccountNumber, account.AccountCurrency, account.Description, TransactionVoucherType.SafeDeposit, account.NetHesCode, account.NetBankCode);
+                    account.AccountNumber, account.AccountCurrency, account.Description, TransactionVoucherType.KasaTahsilatOdeme, account.NetHesCode, account.NetBankCode);
                 account.ErpCheckBillNo = string.Empty;
                 // Only the first safe deposit slip setting is used. With no setting, the line
                 // keeps whatever safe deposit code it already had, and that code alone decides the
                 // status.
-                var slipSetting = _firmSettings.SlipSettings.Where(f => f.TransactionVoucherType == (int)TransactionVoucherType.SafeDeposit).FirstOrDefault();
+                var slipSetting = _firmSettings.SlipSettings.Where(f => f.TransactionVoucherType == (int)TransactionVoucherType.KasaTahsilatOdeme).FirstOrDefault();
                 if (slipSetting != null)
                 {
                     account.ErpSafeDepositCode = slipSetting.SafeDepositCard;
@@ -342,7 +342,7 @@ namespace fenmeLia
                 else
                 {
                     gridView.SetRowCellValue(indexNumbers[count], "Status",
-                        EnumHelper.GetDescription(DataStatus.SummaryCompleted));
+                        EnumHelper.GetDescription(DataStatus.Registrable));
                 }
                 gridView.SetRowCellValue(indexNumbers[count], "VoucherType", account.VoucherType);
                 gridView.SetRowCellValue(indexNumbers[count], "ErpBankCode", account.ErpBankCode);

@@ -12,9 +12,9 @@ namespace fenmeLia
     {
         private static readonly TransactionVoucherType[] SlipTypes =
         {
-            TransactionVoucherType.Havale_EFT, TransactionVoucherType.Virman, TransactionVoucherType.BankToBank,
-            TransactionVoucherType.CheckSlip, TransactionVoucherType.VoucherSlip, TransactionVoucherType.Credit_Card,
-            TransactionVoucherType.Safe_Deposit,
+            TransactionVoucherType.HavaleEft, TransactionVoucherType.Virman, TransactionVoucherType.BankaTahsilatOdeme,
+            TransactionVoucherType.Cek, TransactionVoucherType.Senet, TransactionVoucherType.KrediKarti,
+            TransactionVoucherType.KasaTahsilatOdeme,
         };
 
         private readonly ComboBox slipTypeComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(12, 12), Width = 250 };

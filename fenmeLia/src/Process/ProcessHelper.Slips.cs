@@ -169,7 +169,7 @@ WHERE l.ISLEMTIPI = 2 AND substr(h.TARIH, 1, 10) = substr(@date, 1, 10) AND abs(
                 var line = NewLine<BankLine>(row, string.IsNullOrEmpty(row.GeneralExplanation) ? common : row.GeneralExplanation);
                 line.CM = "M";
                 line.KOD = row.AccountingCode ?? "";
-                line.KREDIKARTI = row.VoucherType == (int)TransactionVoucherType.Credit_Card ? row.ErpCreditCardNo ?? "" : "";
+                line.KREDIKARTI = row.VoucherType == (int)TransactionVoucherType.KrediKarti ? row.ErpCreditCardNo ?? "" : "";
                 return line;
             }).ToList();
             var bank = NewLine<BankLine>(first, lines[0].ACIKLAMA);
