@@ -33,7 +33,7 @@ namespace Tests
             {
                 var handle = screen.Handle(r => r.UniqueId == "1001-25");
                 var row = screen.Rows[handle];
-                var inspect = screen.Get<ToolStripMenuItem>("ficInceleToolStripMenuItem");
+                var inspect = screen.Get<ToolStripMenuItem>("fisInceleToolStripMenuItem");
                 var change = screen.Get<ToolStripMenuItem>("fisDegistirToolStripMenuItem");
                 screen.Select(handle);
                 screen.Call("contextMenuStrip1_Opening", null, new CancelEventArgs());

@@ -40,7 +40,7 @@ namespace Tests
                 GetData(screen, 100, 90);
                 Assert.Empty(screen.Rows);
                 screen.Call("contextMenuStrip1_Opening", null, new CancelEventArgs());
-                Assert.DoesNotContain(new[] { "changeSlipTypeMenuItem", "ficInceleToolStripMenuItem", "setTransactionNonTransferableMenuItem", "setAllBankCodeMenuItem" },
+                Assert.DoesNotContain(new[] { "changeSlipTypeMenuItem", "fisInceleToolStripMenuItem", "setTransactionNonTransferableMenuItem", "setAllBankCodeMenuItem" },
                     item => screen.Get<ToolStripMenuItem>(item).Enabled);
             }
         }

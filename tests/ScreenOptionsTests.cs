@@ -78,7 +78,7 @@ namespace Tests
                 menu.Close();
 
                 var count = screen.Rows.Count;
-                screen.Get<CheckBox>("chcShowErpRecords").Checked = true;
+                screen.Get<CheckBox>("chcHideErpRecords").Checked = true;
                 screen.Get<SimpleButton>("getDataButton").PerformClick();
                 Screen.PumpUntil(() => !fenmeLia.Process.ProcessHelper.LoadingScreen.Visible);
                 Assert.Equal(count - 1, screen.Rows.Count);

@@ -40,7 +40,7 @@ namespace fenmeLia
             List<DorlevelAccountSummaryData> dorlevelDatas = new List<DorlevelAccountSummaryData>();
             // The active filter is saved and cleared before rebinding and applied again
             // afterwards.
-            string worksphereFilter = gridView.ActiveFilterString;
+            string activeFilter = gridView.ActiveFilterString;
             gridView.ClearColumnsFilter();
 
             //doviz kuru eklendi
@@ -72,7 +72,7 @@ namespace fenmeLia
 
                 // A stored status of 3 sets isCanceled, which becomes IsNonTransferable and is
                 // passed to the status calculation.
-                bool isCanceled = ProcessHelper.VoucherTypeTable.GetVoucherStatus(data.Id) == 3;
+                bool isCanceled = ProcessHelper.VoucherTypeTable.GetVoucherStatus(data.Id) == (int)DataStatus.NonTransferable;
                 #endregion
 
                 #region Define
@@ -278,16 +278,16 @@ namespace fenmeLia
 
                     if (voucherType == (int)TransactionVoucherType.Cek || voucherType == (int)TransactionVoucherType.Senet)
                     {
-                        NetOpenX50.TCekSenType senetType = NetOpenX50.TCekSenType.csMCEK;
+                        TCekSenType senetType = TCekSenType.csMCEK;
                         if (voucherType == (int)TransactionVoucherType.Cek)
                         {
                             // These cheque types go in the same order as the document types 1 to 4
                             // used for registered rows.
-                            senetType = (data.Type == "Credit" || data.Type == "Alacak") ? (NetOpenX50.TCekSenType)0 : (NetOpenX50.TCekSenType)2;
+                            senetType = (data.Type == "Credit" || data.Type == "Alacak") ? TCekSenType.csMCEK : TCekSenType.csBCEK;
                         }
                         if (voucherType == (int)TransactionVoucherType.Senet)
                         {
-                            senetType = (data.Type == "Credit" || data.Type == "Alacak") ? (NetOpenX50.TCekSenType)1 : (NetOpenX50.TCekSenType)3;
+                            senetType = (data.Type == "Credit" || data.Type == "Alacak") ? TCekSenType.csMSEN : TCekSenType.csBSEN;
                         }
 
                         // TRY and YTL are both compared as TL against the cheque currencies.
@@ -439,16 +439,16 @@ namespace fenmeLia
             }
 
             // When checked, only rows without an ERP fiche are kept, before sorting and binding.
-            if (chcShowErpRecords.Checked)
+            if (chcHideErpRecords.Checked)
                 dorlevelDatas = dorlevelDatas.Where(p => string.IsNullOrEmpty(p.ErpFicheNo)).ToList();
 
             // Newest transactions come first, and ties are ordered by UniqueId.
-            grdAccountSummary.DataSource = dorlevelDatas.OrderByDescending(x => x.Date).ThenBy(t => t.UniqueId).ToList() ?? new List<DorlevelAccountSummaryData>();
+            grdAccountSummary.DataSource = dorlevelDatas.OrderByDescending(x => x.Date).ThenBy(t => t.UniqueId).ToList();
 
 
             // With no rows the saved filter is not restored and stays cleared.
             if (dorlevelDatas.Count > 0)
-                gridView.ActiveFilterString = worksphereFilter;  // tekrar aktif grupdaki verileri filtrelemek icin 
+                gridView.ActiveFilterString = activeFilter;  // tekrar aktif grupdaki verileri filtrelemek icin 
 
             // Selection is worked out again after the new rows are bound.
             SelectRegistrableData();

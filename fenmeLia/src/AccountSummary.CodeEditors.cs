@@ -26,11 +26,11 @@ namespace fenmeLia
 		{
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Customer codes apply only to type 1 rows that have no fiche number yet.
-			if (voucherType == 1 && string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString()))
+			if (voucherType == (int)TransactionVoucherType.HavaleEft && string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString()))
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
-					SlipSettings slipSettings = _firmSettings.SlipSettings.Where((SlipSettings f) => f.TransactionVoucherType == voucherType).FirstOrDefault();
+					SlipSettings slipSettings = _firmSettings.SlipSettings.Where(f => f.TransactionVoucherType == voucherType).FirstOrDefault();
 					// Delete restores the slip's default plasiyer instead of leaving it blank; without
 					// slip settings for the type it is left blank.
 					gridView.SetFocusedRowCellValue("ErpCustomerCode", string.Empty);
@@ -53,7 +53,7 @@ namespace fenmeLia
 						// is visible and slip settings exist. Otherwise it stays empty.
 						if (colPlasiyerCode.Visible && string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("PlasiyerCode").ToString()) && _firmSettings != null && _firmSettings.SlipSettings != null)
 						{
-							SlipSettings slipSettings2 = _firmSettings.SlipSettings.Where((SlipSettings f) => f.TransactionVoucherType == voucherType).FirstOrDefault();
+							SlipSettings slipSettings2 = _firmSettings.SlipSettings.Where(f => f.TransactionVoucherType == voucherType).FirstOrDefault();
 							if (slipSettings2 != null)
 							{
 								// The plasiyer comes either from the chosen account or from the
@@ -88,7 +88,7 @@ namespace fenmeLia
 			DorlevelAccountSummaryData dorlevelAccountSummaryData = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Bank codes are editable only before a fiche exists, and never for type 8.
-			if (string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString()) && voucherType != 8)
+			if (string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo").ToString()) && voucherType != (int)TransactionVoucherType.KasaTahsilatOdeme)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -99,10 +99,10 @@ namespace fenmeLia
 					// Types 3, 4, 5 and 6 have no bank lookup; for them only Delete has an effect.
 					switch (voucherType)
 					{
-						case 4:
-						case 3:
-						case 6:
-						case 5:
+						case (int)TransactionVoucherType.Cek:
+						case (int)TransactionVoucherType.BankaTahsilatOdeme:
+						case (int)TransactionVoucherType.KrediKarti:
+						case (int)TransactionVoucherType.Senet:
 							break;
 						default:
 							{
@@ -131,7 +131,7 @@ namespace fenmeLia
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Types 4 and 5 get their project code from the selected cheques and notes, so it is
 			// not edited directly here.
-			if (voucherType != 4 && voucherType != 5)
+			if (voucherType != (int)TransactionVoucherType.Cek && voucherType != (int)TransactionVoucherType.Senet)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -154,7 +154,7 @@ namespace fenmeLia
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Accounting reference codes for types 4 and 5 come from the selected cheques and
 			// notes.
-			if (voucherType != 4 && voucherType != 5)
+			if (voucherType != (int)TransactionVoucherType.Cek && voucherType != (int)TransactionVoucherType.Senet)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -176,7 +176,7 @@ namespace fenmeLia
 		{
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Plasiyer codes for types 4 and 5 come from the selected cheques and notes.
-			if (voucherType != 4 && voucherType != 5)
+			if (voucherType != (int)TransactionVoucherType.Cek && voucherType != (int)TransactionVoucherType.Senet)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -200,7 +200,7 @@ namespace fenmeLia
 			// Only voucher types 4 and 5 take cheque/note numbers. Deleting clears the numbers and
 			// the project, plasiyer and accounting codes copied from the bills, and sets the row
 			// back to SummaryNotCompleted.
-			if (dorlevelAccountSummaryData.VoucherType == 4 || dorlevelAccountSummaryData.VoucherType == 5)
+			if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Cek || dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Senet)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -224,12 +224,12 @@ namespace fenmeLia
 				accountCurrency = ((accountCurrency == "TRY" || accountCurrency == "YTL") ? "TL" : accountCurrency);
 				// Exists on an empty selection is false, so closing the dialog without choosing
 				// still reaches the editor close.
-				if (!frm.selectedCheckBills.Exists((CheckBillModel x) => x.DovCinsi != accountCurrency))
+				if (!frm.selectedCheckBills.Exists(x => x.DovCinsi != accountCurrency))
 				{
-					SlipSettings slipSettings = _firmSettings.SlipSettings.FirstOrDefault((SlipSettings x) => x.TransactionVoucherType == dorlevelAccountSummaryData.VoucherType);
+					SlipSettings slipSettings = _firmSettings.SlipSettings.FirstOrDefault(x => x.TransactionVoucherType == dorlevelAccountSummaryData.VoucherType);
 					if (slipSettings?.IsCheckBillControlEnable ?? false)
 					{
-						double totalAmount = frm.selectedCheckBills.Select((CheckBillModel x) => (accountCurrency == x.Currency) ? x.Amount : x.DovTutar).Sum();
+						double totalAmount = frm.selectedCheckBills.Select(x => (accountCurrency == x.Currency) ? x.Amount : x.DovTutar).Sum();
 						// An empty selection is never rejected here; it just writes nothing below.
 						// The amounts are compared to the cent, so a sum of fractional amounts matches.
 						if (Math.Round(totalAmount, 2) != Math.Round(Math.Abs(dorlevelAccountSummaryData.Amount), 2) && frm.selectedCheckBills.Count > 0)
@@ -279,12 +279,12 @@ namespace fenmeLia
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Type 8 rows never count as having a fiche, so inspect and change stay disabled for
 			// them, as they do when no row is focused (an empty list).
-			bool hasErpFiche = !string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo")?.ToString()) && voucherType != 8;
+			bool hasErpFiche = !string.IsNullOrEmpty(gridView.GetFocusedRowCellValue("ErpFicheNo")?.ToString()) && voucherType != (int)TransactionVoucherType.KasaTahsilatOdeme;
 			DorlevelAccountSummaryData accountSummaryItem = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
 			// Enum.Parse throws unless AccountBankCode is an EhoBanks member name, so every
 			// focused row must carry one. Without a focused row no bank gives a receipt.
 			EhoBanks ehoBanks = accountSummaryItem == null ? default(EhoBanks) : (EhoBanks)Enum.Parse(typeof(EhoBanks), accountSummaryItem.AccountBankCode);
-			ficInceleToolStripMenuItem.Enabled = hasErpFiche;
+			fisInceleToolStripMenuItem.Enabled = hasErpFiche;
 			fisDegistirToolStripMenuItem.Enabled = hasErpFiche;
 			viewDekontPdfMenuItem.Visible = (ehoBanks == EhoBanks.Yapikredi || ehoBanks == EhoBanks.Ziraat || ehoBanks == EhoBanks.Anadolu);
 			viewDekontPdfMenuItem.Enabled = (gridView.SelectedRowsCount < 2);
@@ -294,11 +294,10 @@ namespace fenmeLia
 			setAllCustomerCodeMenuItem.Enabled = false;
 			setAllBankCodeForTransferMenuItem.Enabled = false;
 			setAllBankCodeForHavaleEftMenuItem.Enabled = false;
-			DorlevelAccountSummaryData dorlevelAccountSummaryData = new DorlevelAccountSummaryData();
 			int[] selectedRows = gridView.GetSelectedRows();
 			foreach (int rowHandle in selectedRows)
 			{
-				dorlevelAccountSummaryData = (DorlevelAccountSummaryData)gridView.GetRow(rowHandle);
+				DorlevelAccountSummaryData dorlevelAccountSummaryData = (DorlevelAccountSummaryData)gridView.GetRow(rowHandle);
 				if (dorlevelAccountSummaryData.IsNonTransferable)
 				{
 					allTransferable = false;
@@ -307,13 +306,13 @@ namespace fenmeLia
 				{
 					allNonTransferable = false;
 				}
-				if (!dorlevelAccountSummaryData.IsNonTransferable && dorlevelAccountSummaryData.VoucherType == 1)
+				if (!dorlevelAccountSummaryData.IsNonTransferable && dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.HavaleEft)
 				{
 					setAllCustomerCodeMenuItem.Enabled = true;
 					setAllBankCodeMenuItem.Enabled = true;
 					setAllBankCodeForHavaleEftMenuItem.Enabled = true;
 				}
-				if (!dorlevelAccountSummaryData.IsNonTransferable && dorlevelAccountSummaryData.VoucherType == 2)
+				if (!dorlevelAccountSummaryData.IsNonTransferable && dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.Virman)
 				{
 					setAllBankCodeMenuItem.Enabled = true;
 					setAllBankCodeForTransferMenuItem.Enabled = true;
@@ -346,7 +345,7 @@ namespace fenmeLia
 		{
 			int voucherType = Convert.ToInt32(gridView.GetFocusedRowCellValue("VoucherType"));
 			// Accounting codes apply only to incoming and outgoing EFT rows.
-			if (voucherType == Convert.ToInt32(TransactionVoucherType.BankaTahsilatOdeme) || voucherType == Convert.ToInt32(TransactionVoucherType.KrediKarti))
+			if (voucherType == (int)TransactionVoucherType.BankaTahsilatOdeme || voucherType == (int)TransactionVoucherType.KrediKarti)
 			{
 				if (e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)
 				{
@@ -373,7 +372,7 @@ namespace fenmeLia
 				gridView.SetFocusedRowCellValue("ErpCreditCardNo", string.Empty);
 				return;
 			}
-			if (voucherType == 6)
+			if (voucherType == (int)TransactionVoucherType.KrediKarti)
 			{
 				string creditCardNoFromLookUp = ProcessHelper.GetCreditCardNoFromLookUp();
 				if (!string.IsNullOrEmpty(creditCardNoFromLookUp))
@@ -396,12 +395,12 @@ namespace fenmeLia
 			{
 				gridView.SetFocusedRowCellValue("ErpSafeDepositCode", string.Empty);
 			}
-			else if (dorlevelAccountSummaryData.VoucherType == 8)
+			else if (dorlevelAccountSummaryData.VoucherType == (int)TransactionVoucherType.KasaTahsilatOdeme)
 			{
 				string currencyFilter = "0";
 				// First throws unless the row currency is a value in DorlevelCurrencyTypes. Key 0
 				// keeps the filter at "0"; any other key is mapped and appended, giving "0,n".
-				int currencyNumber = Constant.DorlevelCurrencyTypes.First((KeyValuePair<short, string> p) => p.Value == dorlevelAccountSummaryData.Currency).Key;
+				int currencyNumber = Constant.DorlevelCurrencyTypes.First(p => p.Value == dorlevelAccountSummaryData.Currency).Key;
 				if (currencyNumber != 0)
 				{
 					currencyNumber = ProcessHelper.GetDorlevelCurrencyNumber(currencyNumber);
@@ -429,7 +428,7 @@ namespace fenmeLia
 				e.Cancel = true;
 			}
 			// DekontNo is editable only for voucher types 1, 2, 3 and 6.
-			if (gridView.FocusedColumn.FieldName == "DekontNo" && voucherType != 1 && voucherType != 2 && voucherType != 3 && voucherType != 6)
+			if (gridView.FocusedColumn.FieldName == "DekontNo" && voucherType != (int)TransactionVoucherType.HavaleEft && voucherType != (int)TransactionVoucherType.Virman && voucherType != (int)TransactionVoucherType.BankaTahsilatOdeme && voucherType != (int)TransactionVoucherType.KrediKarti)
 			{
 				e.Cancel = true;
 			}
@@ -439,8 +438,8 @@ namespace fenmeLia
 			}
 			int[] editableVoucherTypes = new int[]
 			{
-				1,
-				2
+				(int)TransactionVoucherType.HavaleEft,
+				(int)TransactionVoucherType.Virman
 			};
 			// OppositeCurrAmount is editable only when all hold: opposite type is not "0", option
 			// is not "MB", currency differs from OppositeCurr, and the voucher type is 1 or 2.

@@ -28,7 +28,7 @@ namespace fenmeLia
             bankSelectorComboBox = new ComboBox();
             accountSelectorComboBox = new ComboBox();
             chcShowBalanceColumn = new CheckBox();
-            chcShowErpRecords = new CheckBox();
+            chcHideErpRecords = new CheckBox();
             getDataButton = new SimpleButton();
             saveButton = new SimpleButton();
             changeSlipTypeButton = new SimpleButton();
@@ -87,7 +87,7 @@ namespace fenmeLia
             getErpSafeDepositCodeRepoItemButtonEdit = new RepositoryItemButtonEdit();
             colDekontNoRepoItemTextEdit = new RepositoryItemTextEdit();
             contextMenuStrip1 = new ContextMenuStrip(components);
-            ficInceleToolStripMenuItem = new ToolStripMenuItem();
+            fisInceleToolStripMenuItem = new ToolStripMenuItem();
             fisDegistirToolStripMenuItem = new ToolStripMenuItem();
             changeSlipTypeMenuItem = new ToolStripMenuItem();
             remittalOrEftSlipMenuItem = new ToolStripMenuItem();
@@ -109,7 +109,7 @@ namespace fenmeLia
             // panel1: dates, bank and account, get data, options
             panel1.Dock = DockStyle.Top;
             panel1.Height = 72;
-            panel1.Controls.AddRange(new Control[] { label1, dtStart, label2, dtEnd, label3, bankSelectorComboBox, accountSelectorComboBox, getDataButton, chcShowBalanceColumn, chcShowErpRecords });
+            panel1.Controls.AddRange(new Control[] { label1, dtStart, label2, dtEnd, label3, bankSelectorComboBox, accountSelectorComboBox, getDataButton, chcShowBalanceColumn, chcHideErpRecords });
             label1.AutoSize = true;
             label1.Location = new Point(10, 14);
             label1.Text = "Başlangıç Tarihi:";
@@ -138,9 +138,9 @@ namespace fenmeLia
             chcShowBalanceColumn.Location = new Point(115, 44);
             chcShowBalanceColumn.Text = "Bakiye sütununu göster";
             chcShowBalanceColumn.CheckedChanged += ChcShowBalanceColumn_CheckedChanged;
-            chcShowErpRecords.AutoSize = true;
-            chcShowErpRecords.Location = new Point(340, 44);
-            chcShowErpRecords.Text = "ERP'ye kaydedilmiş kayıtları gizle";
+            chcHideErpRecords.AutoSize = true;
+            chcHideErpRecords.Location = new Point(340, 44);
+            chcHideErpRecords.Text = "ERP'ye kaydedilmiş kayıtları gizle";
 
             // bottom: save, slip type, export, grouping choice
             bottomPanel.Dock = DockStyle.Bottom;
@@ -159,7 +159,7 @@ namespace fenmeLia
             saveAsExcelButton.Location = new Point(290, 8);
             saveAsExcelButton.Size = new Size(110, 28);
             saveAsExcelButton.Text = "Excel'e Aktar";
-            saveAsExcelButton.Click += SaveAsExcel_Click;
+            saveAsExcelButton.Click += SaveAsExcelButton_Click;
             saveAsPdfButton.Location = new Point(410, 8);
             saveAsPdfButton.Size = new Size(110, 28);
             saveAsPdfButton.Text = "PDF'e Aktar";
@@ -399,12 +399,12 @@ namespace fenmeLia
             getErpSafeDepositCodeRepoItemButtonEdit.ButtonClick += GetErpSafeDepositCodeRepoItemButtonEdit_ButtonClick;
 
             // contextMenuStrip1: opened by right click on the grid or F9
-            contextMenuStrip1.Items.AddRange(new ToolStripItem[] { ficInceleToolStripMenuItem, fisDegistirToolStripMenuItem, changeSlipTypeMenuItem, viewDekontPdfMenuItem, setTransactionNonTransferableMenuItem, setTransactionTransferableMenuItem, setAllCustomerCodeMenuItem, setAllBankCodeMenuItem });
+            contextMenuStrip1.Items.AddRange(new ToolStripItem[] { fisInceleToolStripMenuItem, fisDegistirToolStripMenuItem, changeSlipTypeMenuItem, viewDekontPdfMenuItem, setTransactionNonTransferableMenuItem, setTransactionTransferableMenuItem, setAllCustomerCodeMenuItem, setAllBankCodeMenuItem });
             changeSlipTypeMenuItem.DropDownItems.AddRange(new ToolStripItem[] { remittalOrEftSlipMenuItem, virementSlipMenuItem, bankSlipMenuItem, checkSlipMenuItem, billSlipMenuItem, creditCardSlipMenuItem, safeDepositSlipMenuItem });
             setAllBankCodeMenuItem.DropDownItems.AddRange(new ToolStripItem[] { setAllBankCodeForHavaleEftMenuItem, setAllBankCodeForTransferMenuItem });
             contextMenuStrip1.Opening += contextMenuStrip1_Opening;
-            ficInceleToolStripMenuItem.Text = "Fiş İncele";
-            ficInceleToolStripMenuItem.Click += ficInceleToolStripMenuItem_Click;
+            fisInceleToolStripMenuItem.Text = "Fiş İncele";
+            fisInceleToolStripMenuItem.Click += fisInceleToolStripMenuItem_Click;
             fisDegistirToolStripMenuItem.Text = "Fiş Değiştir";
             fisDegistirToolStripMenuItem.Click += fisDegistirToolStripMenuItem_Click;
             changeSlipTypeMenuItem.Text = "Fiş Türünü Değiştir";
@@ -419,7 +419,7 @@ namespace fenmeLia
             billSlipMenuItem.Text = "Senet Fişi";
             billSlipMenuItem.Click += BillSlipMenuItem_Click;
             creditCardSlipMenuItem.Text = "Kredi Kartı Fişi";
-            creditCardSlipMenuItem.Click += creditCardSlipSlipMenuItem_Click;
+            creditCardSlipMenuItem.Click += CreditCardSlipMenuItem_Click;
             safeDepositSlipMenuItem.Text = "Kasa Fişi";
             safeDepositSlipMenuItem.Click += SafeDepositSlipMenuItem_Click;
             viewDekontPdfMenuItem.Text = "Dekont Görüntüle";
@@ -434,7 +434,7 @@ namespace fenmeLia
             setAllBankCodeForHavaleEftMenuItem.Text = "Havale/EFT Kayıtlarına";
             setAllBankCodeForHavaleEftMenuItem.Click += setAllBankCodeForHavaleEftMenuItem_Click;
             setAllBankCodeForTransferMenuItem.Text = "Virman Kayıtlarına";
-            setAllBankCodeForTransferMenuItem.Click += setAllBankCodeForVirmanMenuItem_Click;
+            setAllBankCodeForTransferMenuItem.Click += setAllBankCodeForTransferMenuItem_Click;
 
             // AccountSummary
             ClientSize = new Size(1280, 720);

@@ -29,10 +29,10 @@ namespace fenmeLia
         {
             try
             {
-                DorlevelAccountSummaryData response = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
+                DorlevelAccountSummaryData row = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
                 // Enum.Parse throws for a code that is not an EhoBanks member. That ends in the
                 // catch below, which logs it and tells the user.
-                EhoBanks bank = (EhoBanks)Enum.Parse(typeof(EhoBanks), response.AccountBankCode);
+                EhoBanks bank = (EhoBanks)Enum.Parse(typeof(EhoBanks), row.AccountBankCode);
                 // Only these three banks return receipts as PDF.
                 if (bank != EhoBanks.Yapikredi && bank != EhoBanks.Ziraat && bank != EhoBanks.Anadolu)
                 {
@@ -45,25 +45,25 @@ namespace fenmeLia
                 {
                     case EhoBanks.Yapikredi:
                     case EhoBanks.Ziraat:
-                        documentNumber = response.UniqueId;
+                        documentNumber = row.UniqueId;
                         break;
                     // Anadolu receipts are looked up by the bank's own receipt number, and the
                     // others by UniqueId.
                     case EhoBanks.Anadolu:
-                        documentNumber = response.BankDekontNo;
+                        documentNumber = row.BankDekontNo;
                         break;
                     default:
-                        documentNumber = response.UniqueId;
+                        documentNumber = row.UniqueId;
                         break;
                 }
 
                 TransactionDocumentPdfRequest req = new TransactionDocumentPdfRequest()
                 {
-                    AccountId = response.AccountId,
+                    AccountId = row.AccountId,
                     DocumentNumber = documentNumber,
                     IdmToken = _accountInfo.IdmToken,
                     TenantId = _accountInfo.TenantId,
-                    BankId = response.AccountBankId
+                    BankId = row.AccountBankId
                 };
                 TransactionDocumentPdfResponse res = ProcessHelper.GetTransactionDocumentPdf(req);
 
@@ -98,7 +98,7 @@ namespace fenmeLia
                 // The name always comes from UniqueId, even for Anadolu. Dots and spaces become
                 // hyphens, so "12.34 A" gives "Dekont-12-34-A.pdf", and the same row always maps
                 // to the same file.
-                string filename = tempPath + "/Dekont-" + response.UniqueId.Replace(".", "-").Replace(" ", "-") + ".pdf";
+                string filename = tempPath + "/Dekont-" + row.UniqueId.Replace(".", "-").Replace(" ", "-") + ".pdf";
                 PdfDocument outputDocument = new PdfDocument();
 
                 // Each byte array is a separate PDF. Their pages are appended in order into one
@@ -141,8 +141,7 @@ namespace fenmeLia
         {
             // This is an async void handler, so an exception from ChangeSlipType is not caught
             // here.
-            var transactionVoucherType = TransactionVoucherType.HavaleEft;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.HavaleEft);
         }
 
         /// <summary>
@@ -150,17 +149,15 @@ namespace fenmeLia
         /// </summary>
         private async void VirementSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.Virman;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.Virman);
         }
 
         /// <summary>
         /// Kredi kartı fişi'ne çevirmek için
         /// </summary>        
-        private async void creditCardSlipSlipMenuItem_Click(object sender, EventArgs e)
+        private async void CreditCardSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.KrediKarti;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.KrediKarti);
         }
 
         /// <summary>
@@ -169,8 +166,7 @@ namespace fenmeLia
         private async void RemittalOrEftSlipMenuItem_Click(object sender, EventArgs e)
         {
             // This uses the same HavaleEft type as the change slip type button.
-            var transactionVoucherType = TransactionVoucherType.HavaleEft;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.HavaleEft);
         }
 
         /// <summary>
@@ -178,8 +174,7 @@ namespace fenmeLia
         /// </summary>
         private async void BankSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.BankaTahsilatOdeme;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.BankaTahsilatOdeme);
         }
 
         /// <summary>
@@ -187,8 +182,7 @@ namespace fenmeLia
         /// </summary>
         private async void CheckSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.Cek;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.Cek);
         }
 
         /// <summary>
@@ -196,8 +190,7 @@ namespace fenmeLia
         /// </summary>
         private async void BillSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.Senet;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.Senet);
         }
 
         /// <summary>
@@ -205,8 +198,7 @@ namespace fenmeLia
         /// </summary>
         private async void SafeDepositSlipMenuItem_Click(object sender, EventArgs e)
         {
-            var transactionVoucherType = TransactionVoucherType.KasaTahsilatOdeme;
-            await ChangeSlipType(transactionVoucherType);
+            await ChangeSlipType(TransactionVoucherType.KasaTahsilatOdeme);
         }
 
         private void SaveAsPdfButton_Click(object sender, EventArgs e)
@@ -252,7 +244,7 @@ namespace fenmeLia
             }
         }
 
-        private void SaveAsExcel_Click(object sender, EventArgs e)
+        private void SaveAsExcelButton_Click(object sender, EventArgs e)
         {
             ProcessHelper.Log.Write("Method çağrıldı.", LogStatus.INFO);
             SaveFileDialog saveFileDialog = new SaveFileDialog
@@ -362,7 +354,7 @@ namespace fenmeLia
                 // matches an entry exactly, with no trimming.
                 string missingFields = gridView.GetRowCellValue(e.RowHandle, "MissingField").ToString();
                 string[] strMissingFields = missingFields.Split(',');
-                if (strMissingFields.Contains(e.Column.FieldName.ToString()))
+                if (strMissingFields.Contains(e.Column.FieldName))
                 {
                     using (Pen pen = new Pen(Brushes.Red))
                     {
@@ -389,7 +381,7 @@ namespace fenmeLia
         {
             // This sets tr-TR as the default culture for threads in the app domain, which affects
             // date and number parsing.
-            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CreateSpecificCulture("tr-TR");
+            CultureInfo culture = CultureInfo.CreateSpecificCulture("tr-TR");
             CultureInfo.DefaultThreadCurrentCulture = culture;
 
             _firmSettings = await ProcessHelper.GetFirmSettingsFromLogoCcAsync();
@@ -454,18 +446,15 @@ namespace fenmeLia
             // matches.
             if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpSafeDepositCode))
             {
-                int _OppositeCurrencyTypeKasa = ProcessHelper.GetSafeDepositCurrencyType(dorlevelAccountSummaryData.ErpSafeDepositCode);
-                currencyKeys.OppositeCurrencyType = _OppositeCurrencyTypeKasa;
+                currencyKeys.OppositeCurrencyType = ProcessHelper.GetSafeDepositCurrencyType(dorlevelAccountSummaryData.ErpSafeDepositCode);
             }
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpBankCode))
             {
-                BnkHesSabitDetail _BnkHesSabitDetail = ProcessHelper.GetBnkHesSabitDetailFromBankCode(dorlevelAccountSummaryData.ErpBankCode);
-                currencyKeys.OppositeCurrencyType = _BnkHesSabitDetail.DovizTipi;
+                currencyKeys.OppositeCurrencyType = ProcessHelper.GetBnkHesSabitDetailFromBankCode(dorlevelAccountSummaryData.ErpBankCode).DovizTipi;
             }
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpCustomerCode))
             {
-                CariSabitDetail _CariSabitDetail = ProcessHelper.GetCariSabitDetailByCariCode(dorlevelAccountSummaryData.ErpCustomerCode);
-                currencyKeys.OppositeCurrencyType = _CariSabitDetail.DovizTipi;
+                currencyKeys.OppositeCurrencyType = ProcessHelper.GetCariSabitDetailByCariCode(dorlevelAccountSummaryData.ErpCustomerCode).DovizTipi;
             }
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpCheckBillNo))
             {
@@ -495,9 +484,7 @@ namespace fenmeLia
             }
             else if (!string.IsNullOrEmpty(dorlevelAccountSummaryData.ErpCreditCardNo))
             {
-                int _OppositeCurrencyType = ProcessHelper.GetCreditCardDovizTipi(dorlevelAccountSummaryData.ErpCreditCardNo);
-
-                currencyKeys.OppositeCurrencyType = _OppositeCurrencyType;
+                currencyKeys.OppositeCurrencyType = ProcessHelper.GetCreditCardDovizTipi(dorlevelAccountSummaryData.ErpCreditCardNo);
             }
 
             // First() throws if the opposite type has no entry in DorlevelCurrencyTypes.
@@ -549,19 +536,17 @@ namespace fenmeLia
                     // is compared, so any time of day matches. This needs
                     // _bankAccountTransactionResponse, which is set during Load.
                     TcmbExchangeRate tcmbExchangeRate = _bankAccountTransactionResponse.exchanges.Where(p => p.Curreny == _currName && Convert.ToDateTime(p.ExchangeDate).Date == _date.Date).FirstOrDefault();
-                    if (tcmbExchangeRate is object)
-                        return Math.Round(Convert.ToDouble(tcmbExchangeRate.Amount), 4);
+                    if (tcmbExchangeRate != null)
+                        return Math.Round(tcmbExchangeRate.Amount, 4);
                 }
                 // Rates are rounded to four places, for example 32.45678 becomes 32.4568.
-                double currencyRes = Math.Round(ProcessHelper.GetExchangeRateFromTCMB(_currName, _date), 4);
-                return currencyRes;
+                return Math.Round(ProcessHelper.GetExchangeRateFromTCMB(_currName, _date), 4);
             }
             else if (_CurrencyGetOption == "ERP")
             {
                 oppositeCurrencyResourceType = UserCurrencyResourceType.Logo;
                 string currencyValue = ProcessHelper.GetCurrencyValueFromERP(dovizTipi, _date, _CurrencyERPType);
-                double currencyERP = Math.Round(Convert.ToDouble(currencyValue), 4);
-                return currencyERP;
+                return Math.Round(Convert.ToDouble(currencyValue), 4);
             }
             else
             {

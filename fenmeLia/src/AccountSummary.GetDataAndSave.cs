@@ -144,17 +144,17 @@ namespace fenmeLia
                         gridView.RefreshRowCell(accountSumIndexNumbers[count], gridView.Columns["ErpSafeDepositCode"]);
 
                         //Yabancı Para Field'larının doldurulması
-                        CurrencyKeys rr = GetCurrencyValuesFromRow((DorlevelAccountSummaryData)gridView.GetRow(accountSumIndexNumbers[count]));
-                        gridView.SetRowCellValue(accountSumIndexNumbers[count], "OppositeCurr", rr.OppositeCurrencyName);
-                        gridView.SetRowCellValue(accountSumIndexNumbers[count], "OppositeCurrType", rr.OppositeCurrencyType);
-                        gridView.SetRowCellValue(accountSumIndexNumbers[count], "OppositeCurrAmount", rr.OppositeCurrencyAmount);
+                        CurrencyKeys currencyValues = GetCurrencyValuesFromRow((DorlevelAccountSummaryData)gridView.GetRow(accountSumIndexNumbers[count]));
+                        gridView.SetRowCellValue(accountSumIndexNumbers[count], "OppositeCurr", currencyValues.OppositeCurrencyName);
+                        gridView.SetRowCellValue(accountSumIndexNumbers[count], "OppositeCurrType", currencyValues.OppositeCurrencyType);
+                        gridView.SetRowCellValue(accountSumIndexNumbers[count], "OppositeCurrAmount", currencyValues.OppositeCurrencyAmount);
                         gridView.RefreshRowCell(accountSumIndexNumbers[count], gridView.Columns["OppositeCurr"]);
                         gridView.RefreshRowCell(accountSumIndexNumbers[count], gridView.Columns["OppositeCurrType"]);
                         gridView.RefreshRowCell(accountSumIndexNumbers[count], gridView.Columns["OppositeCurrAmount"]);
                         // With currency type 0, CurrencyRate keeps its old value.
-                        if (rr.CurrencyType != 0)
+                        if (currencyValues.CurrencyType != 0)
                         {
-                            gridView.SetRowCellValue(accountSumIndexNumbers[count], "CurrencyRate", rr.CurrencyAmount);
+                            gridView.SetRowCellValue(accountSumIndexNumbers[count], "CurrencyRate", currencyValues.CurrencyAmount);
                             gridView.RefreshRowCell(accountSumIndexNumbers[count], gridView.Columns["CurrencyRate"]);
                         }
                     }
@@ -305,9 +305,7 @@ namespace fenmeLia
                 string bankCode = gridView.GetRowCellValue(e.RowHandle, "ErpBankCode")?.ToString();
                 string accountCode = gridView.GetRowCellValue(e.RowHandle, "ErpCustomerCode")?.ToString();
                 string checkNo = gridView.GetRowCellValue(e.RowHandle, "ErpCheckBillNo")?.ToString();
-                // projectCode holds the AccountingCode cell; the ProjectCode cell goes into
-                // erpProjectCode.
-                string projectCode = gridView.GetRowCellValue(e.RowHandle, "AccountingCode")?.ToString();
+                string accountingCode = gridView.GetRowCellValue(e.RowHandle, "AccountingCode")?.ToString();
                 string ccNo = gridView.GetRowCellValue(e.RowHandle, "ErpCreditCardNo")?.ToString();
                 string sdCode = gridView.GetRowCellValue(e.RowHandle, "ErpSafeDepositCode")?.ToString();
                 string erpProjectCode = gridView.GetRowCellValue(e.RowHandle, "ProjectCode")?.ToString();
@@ -321,8 +319,8 @@ namespace fenmeLia
 
                 string missingField = "";
                 // True when VoucherTypeTable holds NonTransferable for this row's UniqueId.
-                bool isDebtDebit = ProcessHelper.VoucherTypeTable.GetVoucherStatus(((DorlevelAccountSummaryData)gridView.GetRow(e.RowHandle)).UniqueId) == (int)DataStatus.NonTransferable;
-                gridView.SetRowCellValue(e.RowHandle, "Status", GetSummaryStatusText(typeCode, bankCode, accountCode, checkNo, projectCode, ccNo, sdCode, erpProjectCode,erpPlasiyerCode,erpMuhRefCode, out missingField, isDebtDebit, currencyType, currencyRate));
+                bool isNonTransferable = ProcessHelper.VoucherTypeTable.GetVoucherStatus(((DorlevelAccountSummaryData)gridView.GetRow(e.RowHandle)).UniqueId) == (int)DataStatus.NonTransferable;
+                gridView.SetRowCellValue(e.RowHandle, "Status", GetSummaryStatusText(typeCode, bankCode, accountCode, checkNo, accountingCode, ccNo, sdCode, erpProjectCode,erpPlasiyerCode,erpMuhRefCode, out missingField, isNonTransferable, currencyType, currencyRate));
                 gridView.SetRowCellValue(e.RowHandle, "MissingField", missingField);
                 EnableSaveButton();
             }

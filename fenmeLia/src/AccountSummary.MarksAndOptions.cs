@@ -72,10 +72,9 @@ namespace fenmeLia
         private void SetTransactionNonTransferableMenuItem_Click(object sender, EventArgs e)
         {
             var rowCountInt = 0;
-            DorlevelAccountSummaryData rowData = new DorlevelAccountSummaryData();
             foreach (var i in gridView.GetSelectedRows())
             {
-                rowData = (DorlevelAccountSummaryData)gridView.GetRow(i);
+                var rowData = (DorlevelAccountSummaryData)gridView.GetRow(i);
                 // Only rows with no ERP fiche number that are not already flagged change; others
                 // are skipped and not counted.
                 if (string.IsNullOrEmpty(rowData.ErpFicheNo) && rowData.IsNonTransferable == false)
@@ -95,25 +94,24 @@ namespace fenmeLia
         private void SetTransactionTransferableMenuItem_Click(object sender, EventArgs e)
         {
             var rowCountInt = 0;
-            DorlevelAccountSummaryData rowData = new DorlevelAccountSummaryData();
             foreach (var i in gridView.GetSelectedRows())
             {
-                rowData = (DorlevelAccountSummaryData)gridView.GetRow(i);
+                var rowData = (DorlevelAccountSummaryData)gridView.GetRow(i);
                 if (string.IsNullOrEmpty(rowData.ErpFicheNo) && rowData.IsNonTransferable == true)
                 {
                     // The flag is cleared before the status is recomputed, because it is passed
                     // into the status calculation.
                     rowData.IsNonTransferable = false;
 
-                    var logMissedItem = "";
+                    var missingField = "";
                     // The status is rebuilt from the row's fields rather than set to a fixed
                     // value, and the missing-field text comes back through the out parameter.
                     rowData.Status = GetSummaryStatusText(rowData.VoucherType, rowData.ErpBankCode,
                         rowData.ErpCustomerCode, rowData.ErpCheckBillNo, rowData.AccountingCode,
                         rowData.ErpCreditCardNo, rowData.ErpSafeDepositCode, rowData.ProjectCode, rowData.PlasiyerCode,
-                        rowData.MuhRefCode, out logMissedItem, rowData.IsNonTransferable, rowData.OppositeCurrType, rowData.OppositeCurrAmount);
+                        rowData.MuhRefCode, out missingField, rowData.IsNonTransferable, rowData.OppositeCurrType, rowData.OppositeCurrAmount);
 
-                    rowData.MissingField = logMissedItem;
+                    rowData.MissingField = missingField;
 
                     ProcessHelper.VoucherTypeTable.InsertTable(rowData.UniqueId, rowData.VoucherType, (int)DataStatus.RecordFetched);
                     

@@ -43,8 +43,8 @@ namespace fenmeLia
                 // not hold back or mark the lines after it.
                 dialogVirmanNo = false;
                 errorMessage = string.Empty;
-                var isModelValid = BeforeSave(accountSummaryItem);
-                if (string.IsNullOrEmpty(isModelValid))
+                var beforeSaveText = BeforeSave(accountSummaryItem);
+                if (string.IsNullOrEmpty(beforeSaveText))
                 {
                     if (accountSummaryItem.VoucherType == (int)TransactionVoucherType.HavaleEft || accountSummaryItem.VoucherType == (int)TransactionVoucherType.Virman) //Havale/Eft veya Virman
                     {
@@ -58,43 +58,43 @@ namespace fenmeLia
                             // The time of day is fixed at midnight, so only the date decides
                             // whether an earlier transfer matches.
                             var tarih = accountSummaryItem.Date.ToString("yyyy-MM-dd 00:00:00.000");
-                            var degisken = accountSummaryItem.DebitOrCredit;
+                            var debitOrCredit = accountSummaryItem.DebitOrCredit;
                             // For "B" lines the first character of the amount text is dropped
                             // before parsing, so the sign is assumed to come first. For example,
                             // -1250.5 becomes 1250.5.
-                            var tutar = degisken == "B" ? Convert.ToDouble(accountSummaryItem.Amount.ToString().Remove(0, 1)) : accountSummaryItem.Amount;
+                            var tutar = debitOrCredit == "B" ? Convert.ToDouble(accountSummaryItem.Amount.ToString().Remove(0, 1)) : accountSummaryItem.Amount;
                             var doviz = ProcessHelper.GetDorlevelCurrencyNumber(
                                 (int)(CurrencyType)Enum.Parse(typeof(CurrencyType), accountSummaryItem.Currency));
                             var tutar1 = tutar;
-                            var acik = ProcessHelper.GetBnkHesSabitDetailFromBankCode(accountSummaryItem.ErpBankCode);
+                            var bankCard = ProcessHelper.GetBnkHesSabitDetailFromBankCode(accountSummaryItem.ErpBankCode);
                             var hesap = ProcessHelper.GetErpFromBnkDebt(accountSummaryItem.DebtorIban);
                             // For TL and TRY no rate is applied, so tutar1 stays equal to tutar.
                             if (accountSummaryItem.Currency != "TL" && accountSummaryItem.Currency != "TRY")
                             {
                                 var dovizKey =
-                                    eLogoBanking.Common.Utility.Constant.DorlevelCurrencyTypes
+                                    Constant.DorlevelCurrencyTypes
                                         .First(p => p.Value == accountSummaryItem.Currency).Key;
                                 var dovizExchange = ProcessHelper.GetDorlevelCurrencyNumber(dovizKey);
-                                var decimals = GetCurrencyValue(accountSummaryItem.Date, dovizExchange, out _);
+                                var rate = GetCurrencyValue(accountSummaryItem.Date, dovizExchange, out _);
                                 // Foreign currency amounts are converted at the rate for the
                                 // line's date and rounded to two places. For example, 100 at a
                                 // rate of 32.4567 gives 3245.67.
-                                tutar1 = Math.Round(tutar * decimals, 2);
+                                tutar1 = Math.Round(tutar * rate, 2);
                             }
 
                             var checkTransferList = new List<DorlevelCheckTransferModel>();
                             var listDorlevelTransferModels = new List<DorlevelTransferModel>();
-                            var firma = 0;
+                            var index = 0;
                             // Two lookup models are built from the same converted amount. The
                             // first uses the bank account's currency and the second uses the
                             // line's currency.
-                            for (; firma < 2; firma++)
+                            for (; index < 2; index++)
                             {
-                                if (firma == 0)
+                                if (index == 0)
                                 {
-                                    listDorlevelTransferModels.Add(new DorlevelTransferModel { Date = tarih, Amount = tutar1, Curr = acik.DovizTipi });
+                                    listDorlevelTransferModels.Add(new DorlevelTransferModel { Date = tarih, Amount = tutar1, Curr = bankCard.DovizTipi });
                                 }
-                                else if (firma == 1)
+                                else if (index == 1)
                                 {
                                     listDorlevelTransferModels.Add(new DorlevelTransferModel { Date = tarih, Amount = tutar1, Curr = doviz });
                                 }
@@ -112,8 +112,8 @@ namespace fenmeLia
                                 var exist = ProcessHelper.DorlevelCheckTransferList(tarih,
                                     tutar1,
                                     doviz,
-                                    acik.DovizTipi,
-                                    degisken,
+                                    bankCard.DovizTipi,
+                                    debitOrCredit,
                                     accountSummaryItem.ErpBankCode,
                                     hesap);
 
@@ -197,7 +197,7 @@ namespace fenmeLia
                 }
                 else
                 {
-                    gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "TransactionResult", isModelValid);
+                    gridView.SetRowCellValue(accountSummaryItem.SelectedIndex, "TransactionResult", beforeSaveText);
                 }
             }
 
@@ -376,7 +376,7 @@ namespace fenmeLia
         /// row. The value 1 is kept when the type is neither cheque nor note.
         /// </summary>
         private void SetCheckBillColumns(
-            string uniqueuId,
+            string uniqueId,
             int selectedIndex,
             string debitOrCredit,
             int voucherType)
@@ -398,7 +398,7 @@ namespace fenmeLia
                     : (int)CheckBillTableType.VerilenSenet;
             }
 
-            var checkBill = ProcessHelper.GetCheckBillDekontFromTable(uniqueuId, checkBillTableType);
+            var checkBill = ProcessHelper.GetCheckBillDekontFromTable(uniqueId, checkBillTableType);
             // Received items take the transfer account and debtor customer codes. Given items take
             // the bank code and the given-to code. When several records exist, the distinct values
             // are joined with ";", so B1, B1, B2 becomes "B1;B2".
@@ -423,7 +423,7 @@ namespace fenmeLia
                 string.Join(";", checkBill.Select(s => s.MuhRefCode).Distinct().ToList()));
         }
 
-        private void ficInceleToolStripMenuItem_Click(object sender, EventArgs e)
+        private void fisInceleToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Only rows that already have a fiche number open the slip. Unposted rows do nothing.
             var row = (DorlevelAccountSummaryData)gridView.GetRow(gridView.FocusedRowHandle);
@@ -508,7 +508,7 @@ namespace fenmeLia
             }
         }
 
-        private void setAllBankCodeForVirmanMenuItem_Click(object sender, EventArgs e)
+        private void setAllBankCodeForTransferMenuItem_Click(object sender, EventArgs e)
         {
             var row = (DorlevelAccountSummaryData)gridView.GetFocusedRow();
             var erpBankCode = ProcessHelper.GetErpBankCodeFromLookUp(row.NetHesCode, (int)TransactionVoucherType.Virman);

@@ -65,7 +65,7 @@ namespace fenmeLia
 		private DXValidationProvider dxValidationProvider3;
 		private ContextMenuStrip contextMenuStrip1;
 		private ToolStripMenuItem fisDegistirToolStripMenuItem;
-		private ToolStripMenuItem ficInceleToolStripMenuItem;
+		private ToolStripMenuItem fisInceleToolStripMenuItem;
 		private ToolStripMenuItem changeSlipTypeMenuItem;
 		private ToolStripMenuItem viewDekontPdfMenuItem;
 		private ToolStripMenuItem setTransactionNonTransferableMenuItem;
@@ -117,7 +117,7 @@ namespace fenmeLia
 		private Label label2;
 		private Label label1;
 		private Label label3;
-		private CheckBox chcShowErpRecords;
+		private CheckBox chcHideErpRecords;
 		private CheckBox chcShowBalanceColumn;
 		private GridColumn colStringBalance;
 		private IContainer components = null;
